@@ -1,0 +1,20 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Game/Quest/Craft Item Type")]
+public class CraftItemTypeQuest : RequiredItemQuest
+{
+    /// <summary>
+    /// A quest with id 0 never subscribes, so it never progresses from crafting.
+    /// </summary>
+    public override void ActivateQuest()
+    {
+        if (id != 0)
+            CommonReferences.instance.OnAnyItemCrafted += CheckCraftedItem;
+    }
+    public override void DeactivateQuest()
+    {
+        if (id != 0)
+            CommonReferences.instance.OnAnyItemCrafted -= CheckCraftedItem;
+        ClearOnProgressQuest();
+    }
+}

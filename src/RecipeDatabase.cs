@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class RecipeDatabase : ScriptableObject
+{
+    public Recipe[] recipes;
+    public int nextID;
+    /// <summary>
+    /// Each call copies the whole array to append one item. Ids come from nextID and are never
+    /// reused.
+    /// </summary>
+    public int AddRecipe(Recipe recipe)
+    {
+        recipe.id = nextID++;
+        List<Recipe> r = new List<Recipe>(this.recipes);
+        r.Add(recipe);
+        this.recipes = r.ToArray();
+        return recipe.id;
+    }
+}

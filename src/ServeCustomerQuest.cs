@@ -1,0 +1,15 @@
+using UnityEngine;
+
+[CreateAssetMenu(menuName = "Game/Quest/Serve Item Type")]
+public class ServeCustomerQuest : RequiredItemQuest
+{
+    public override void ActivateQuest()
+    {
+        CommonReferences.instance.OnAnyCustomerServeItem += CheckCraftedItem;
+    }
+    public override void DeactivateQuest()
+    {
+        CommonReferences.instance.OnAnyCustomerServeItem -= CheckCraftedItem;
+        ClearOnProgressQuest();
+    }
+}

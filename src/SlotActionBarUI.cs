@@ -1,0 +1,9 @@
+using UnityEngine;
+using TMPro;
+
+public class SlotActionBarUI : SlotUI
+{
+    
+
+    public TextMeshPro keyBindText;
+}

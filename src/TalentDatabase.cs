@@ -1,0 +1,19 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class TalentDatabase : ScriptableObject
+{
+    public Talent[] talents;
+    public int nextID;
+    /// <summary>
+    /// Ids increase from nextID. The array is rebuilt on every add.
+    /// </summary>
+    public int AddTalent(Talent talent)
+    {
+        talent.id = nextID++;
+        List<Talent> r = new List<Talent>(this.talents);
+        r.Add(talent);
+        this.talents = r.ToArray();
+        return talent.id;
+    }
+}
