@@ -112,8 +112,8 @@ public class CustomerSpeech : MonoBehaviour
     /// </summary>
     bool ChatAboutCleanliness(Table table)
     {
-        bool tavernDirty = TavernManager.instance.DirtLevel != DirtLevel.Clean && TavernManager.instance.DirtLevel != DirtLevel.Somewhat;
-        bool tableDirty = table != null && (table.TableDirtLevel != TableDirtLevel.Clean && table.TableDirtLevel != TableDirtLevel.Somewhat);
+        bool tavernDirty = TavernManager.instance.DirtLevel != DirtLevel.Clean && TavernManager.instance.DirtLevel != DirtLevel.Perfect;
+        bool tableDirty = table != null && (table.TableDirtLevel != TableDirtLevel.Clean && table.TableDirtLevel != TableDirtLevel.Perfect);
 
         if (tavernDirty)
         {

@@ -60,7 +60,7 @@ public class Icon : MonoBehaviour
 
     private void SetQuality()
     {
-        if(itemInstance.quality==ItemQuality.Quality.Base)
+        if(itemInstance.quality==Quality.None)
             qualitySR.enabled = false;
         else
             qualitySR.enabled = true;

@@ -40,7 +40,7 @@ public struct OrderingInfo
         return info;
     }
  
-    public static explicit operator OrderingInfo(SpriteRenderer sr)
+    public static implicit operator OrderingInfo(SpriteRenderer sr)
     {
         OrderingInfo info;
         info.gameObject = sr.gameObject;

@@ -1,12 +1,6 @@
 using System;
 using UnityEngine;
 
-[System.Serializable]
-public class Reward
-{
-    public int coins, xp;
-}
-
 public class Quest : ScriptableObject
 {
     public int id;

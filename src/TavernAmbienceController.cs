@@ -27,11 +27,11 @@ public class TavernAmbienceController : MonoBehaviour
         // location change.
         PlayerController.instance.OnLocationChanged += delegate(Locations location)
         {
-            smallCrowdSource.mute = location != Locations.TAVERN;
+            smallCrowdSource.mute = location != Locations.Tavern;
         };
         PlayerController.instance.OnLocationChanged += delegate(Locations location)
         {
-            crowdedSource.mute = location != Locations.TAVERN;
+            crowdedSource.mute = location != Locations.Tavern;
         };
         TavernManager.instance.OnTavernOpen += SetClips;
         crowdedSource.volume = 0f;

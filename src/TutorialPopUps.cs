@@ -450,7 +450,7 @@ public static class TutorialPopUps
     }
     static void specialEventGuestAddedShowPopUp(TavernEvent tavernEvent){
         if(!TutorialManager.instance.TutorialEnabled) return;
-        if(tavernEvent.eventType == TavernEvent.EventType.AddGuest){
+        if(tavernEvent.eventType == EventType.ImportantGuest){
             TavernEventManager.instance.OnEventAdded -= specialEventGuestAddedShowPopUp;
             AddToPopUpQueue(specialEventGuestAddedPopUp);
         }

@@ -43,7 +43,7 @@ public static class Utils
     /// Linear scan returning the nearest component; on equal distances the earlier element wins.
     /// Null or empty input returns null.
     /// </summary>
-    public static T FindClosest<T>(T[] monos, Transform me) where T : MonoBehaviour
+    public static T FindClosest<T>(this T[] monos, Transform me) where T : MonoBehaviour
     {
         if (monos == null || monos.Length == 0 || me == null) return null;
         T closest = monos[0];
@@ -188,7 +188,7 @@ public static class Utils
         return true;
     }
 
-    public static T ArrayGetValue<T>(T[] array, int index)
+    public static T ArrayGetValue<T>(this T[] array, int index)
     {
         // Only the upper bound is checked, so a negative index still throws.
         if (index + 1 > array.Length)
@@ -494,7 +494,7 @@ public static class Utils
         }
     }
 
-    public static T RandomArray<T>(T[] array)
+    public static T RandomArray<T>(this T[] array)
     {
         if (array == null)
         {
@@ -557,7 +557,7 @@ public static class Utils
     /// <summary>
     /// Gets display string for input action
     /// </summary>
-    public static string GetDisplayString(InputActionReference inputAction, bool colour = true)
+    public static string GetDisplayString(this InputActionReference inputAction, bool colour = true)
     {
         return  (colour ? "<color=#A45D20>" : "") + inputAction.action.GetBindingDisplayString() + (colour ? "</color>" : "");
     }
@@ -581,7 +581,7 @@ public static class Utils
     /// <summary>
     /// Checks if locations is within tavern
     /// </summary>
-    public static bool IsTavernLocation(Locations location)
+    public static bool IsTavernLocation(this Locations location)
     {
         return location == Locations.Tavern || location == Locations.Bedroom || location == Locations.CraftingRoom || location == Locations.Hallway;
     }
