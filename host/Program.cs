@@ -1,0 +1,81 @@
+using System;
+using System.Globalization;
+using System.IO;
+using UnityEngine;
+using UnityEngine.InputSystem;
+
+namespace Host
+{
+    /// <summary>
+    /// The start: plays Unity's part. Builds the main scene, then applies input lines from standard input,
+    /// each followed by frames of the loop.
+    /// </summary>
+    public static class Program
+    {
+        public const float FrameTime = 0.05f;
+
+        public static void Main(string[] args)
+        {
+            Scene.Build();
+            Frames(3);
+            string line;
+            while ((line = Console.In.ReadLine()) != null)
+            {
+                if (!Apply(line)) break;
+            }
+        }
+
+        /// <summary>
+        /// Applies one input line: key NAME, move X Y, click, rclick, hold, wait SECONDS, quit.
+        /// Returns false on quit.
+        /// </summary>
+        public static bool Apply(string line)
+        {
+            string[] parts = line.Trim().Split(' ', StringSplitOptions.RemoveEmptyEntries);
+            if (parts.Length == 0) return true;
+            switch (parts[0])
+            {
+                case "key":
+                    InputStandIn.PressKey(parts[1]);
+                    Frames(1);
+                    InputStandIn.ReleaseKey(parts[1]);
+                    Frames(2);
+                    break;
+                case "move":
+                    InputStandIn.SetMousePosition(new Vector2(Number(parts[1]), Number(parts[2])));
+                    Frames(2);
+                    break;
+                case "click":
+                case "rclick":
+                    int button = parts[0] == "click" ? 0 : 1;
+                    InputStandIn.SetMouseButton(button, true);
+                    Frames(1);
+                    InputStandIn.SetMouseButton(button, false);
+                    Frames(2);
+                    break;
+                case "hold":
+                    InputStandIn.SetMouseButton(0, true);
+                    Frames((int)(1f / FrameTime));
+                    InputStandIn.SetMouseButton(0, false);
+                    Frames(2);
+                    break;
+                case "wait":
+                    Frames((int)Math.Ceiling(Number(parts[1]) / FrameTime));
+                    break;
+                case "quit":
+                    return false;
+                default:
+                    StandIn.Output("unknown input: " + line);
+                    break;
+            }
+            return true;
+        }
+
+        public static void Frames(int count)
+        {
+            for (int i = 0; i < count; i++) StandIn.Step(FrameTime);
+        }
+
+        static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);
+    }
+}

@@ -1,0 +1,140 @@
+using System;
+using UnityEngine;
+using UnityEngine.InputSystem;
+
+/// <summary>
+/// The action bar: its slots, and the selected slot whose item the player uses (tools, seeds). The
+/// selection moves with the slot keys or the mouse wheel. With the inventory open a click sends the
+/// item there; otherwise a left click selects the slot.
+/// </summary>
+public class ActionBarInventory : MonoBehaviour
+{
+    private static ActionBarInventory _instance;
+
+    public Slot[] slots;
+    [SerializeField] private SlotActionBarUI[] slotUIs;
+    // One action per slot, in slot order (bound to 1, 2, 3 ...).
+    [SerializeField] private InputActionReference[] selectSlotActions;
+    // Marker moved onto the selected slot.
+    [SerializeField] private GameObject selector;
+
+    private int selectedIndex;
+    private Action<InputAction.CallbackContext>[] selectHandlers;
+
+    public static ActionBarInventory instance
+    {
+        get
+        {
+            if (_instance == null)
+            {
+                _instance = FindObjectOfType<ActionBarInventory>();
+            }
+
+            return _instance;
+        }
+    }
+
+    void Awake()
+    {
+        if (Utils.CheckSingleton(_instance, this))
+            _instance = this;
+
+        foreach (Slot slot in slots)
+        {
+            slot.Awake();
+        }
+
+        selectHandlers = new Action<InputAction.CallbackContext>[selectSlotActions.Length];
+        for (int i = 0; i < selectHandlers.Length; i++)
+        {
+            int index = i;
+            selectHandlers[i] = context => SelectSlot(index);
+        }
+    }
+
+    void Start()
+    {
+        for (int i = 0; i < slots.Length; i++)
+        {
+            slots[i].Start();
+            slotUIs[i].Slot = slots[i];
+            slotUIs[i].OnSlotLeftClick += SlotLeftClicked;
+            slotUIs[i].OnSlotRightClick += SlotRightClicked;
+            if (i < selectSlotActions.Length)
+                slotUIs[i].keyBindText.text = Utils.GetDisplayString(selectSlotActions[i], false);
+        }
+
+        SelectSlot(0);
+    }
+
+    void OnEnable()
+    {
+        for (int i = 0; i < selectSlotActions.Length; i++)
+        {
+            selectSlotActions[i].action.performed += selectHandlers[i];
+        }
+    }
+
+    void OnDisable()
+    {
+        for (int i = 0; i < selectSlotActions.Length; i++)
+        {
+            selectSlotActions[i].action.performed -= selectHandlers[i];
+        }
+    }
+
+    void Update()
+    {
+        // Wheel up selects the slot to the left, wheel down the one to the right, wrapping around.
+        float scroll = Mouse.current.scroll.ReadValue().y;
+        if (scroll > 0)
+            SelectSlot(selectedIndex - 1);
+        else if (scroll < 0)
+            SelectSlot(selectedIndex + 1);
+    }
+
+    public void SelectSlot(int index)
+    {
+        selectedIndex = Utils.Mod(index, slots.Length);
+        selector.transform.position = slotUIs[selectedIndex].transform.position;
+    }
+
+    public Slot GetSelectedSlot()
+    {
+        return slots[selectedIndex];
+    }
+
+    /// <summary>
+    /// Stacks onto an equal instance first, then takes the first empty slot.
+    /// </summary>
+    public bool AddItemInstance(ItemInstance itemInstance)
+    {
+        foreach (Slot slot in slots)
+        {
+            if (slot.ContainsItemInstance(itemInstance) && slot.AddItem(itemInstance))
+                return true;
+        }
+
+        foreach (Slot slot in slots)
+        {
+            if (slot.IsSlotEmpty() && slot.AddItem(itemInstance))
+                return true;
+        }
+
+        return false;
+    }
+
+    void SlotLeftClicked(SlotUI slotUI)
+    {
+        if (InventoryUI.instance.Open)
+            Utils.SlotLeftClicked(slotUI);
+        else
+            SelectSlot(Array.IndexOf(slotUIs, slotUI));
+    }
+
+    void SlotRightClicked(Slot slot)
+    {
+        if (InventoryUI.instance.Open)
+            Utils.SlotRightClicked(slot);
+    }
+}

@@ -1,0 +1,24 @@
+// Stand-in for Unity: Debug. Messages go to StandIn.Output; errors are also kept in StandIn.Errors.
+using System;
+
+namespace UnityEngine
+{
+    public static class Debug
+    {
+        static string Text(object message) => message?.ToString() ?? "Null";
+        public static void Log(object message) => StandIn.Output(Text(message));
+        public static void Log(object message, Object context) => Log(message);
+        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
+        public static void LogWarning(object message) => StandIn.Output("Warning: " + Text(message));
+        public static void LogWarning(object message, Object context) => LogWarning(message);
+        public static void LogError(object message)
+        {
+            StandIn.Errors.Add(Text(message));
+            StandIn.Output("Error: " + Text(message));
+        }
+        public static void LogError(object message, Object context) => LogError(message);
+        public static void LogException(Exception exception) => LogError(exception);
+        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
+        public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + Text(message)); }
+    }
+}
