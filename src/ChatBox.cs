@@ -14,8 +14,8 @@ public class ChatBox : MonoBehaviour
 
     public void SetChatText(string text)
     {
-        chatText.text = text;
         bubble.SetActive(true);
+        chatText.text = text;
         hideTime = Time.time + showTime;
     }
 

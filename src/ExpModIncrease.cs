@@ -15,7 +15,7 @@ public class ExpModIncrease : MonoBehaviour, IInteractable
 
     private ExpModSlotUI slot;
 
-    private ExpModSlotUI Slot => slot != null ? slot : slot = GetComponentInParent<ExpModSlotUI>();
+    private ExpModSlotUI Slot => slot != null ? slot : slot = GetComponentInParent<ExpModSlotUI>(true);
 
     public bool MouseUp()
     {

@@ -129,8 +129,8 @@ public class Placeable : MonoBehaviour, ISelectable
     }
 
     /// <summary>
-    /// While held: a surface item over a surface follows the mouse freely, anything else snaps its
-    /// item space to the half-unit grid.
+    /// While held: a surface item over a surface follows the mouse freely, anything else moves on
+    /// the half-unit grid.
     /// </summary>
     public void FollowMouse()
     {
@@ -141,8 +141,12 @@ public class Placeable : MonoBehaviour, ISelectable
             return;
         }
 
-        Vector3 offset = (itemSpace != null ? itemSpace.transform.position : transform.position) - transform.position;
-        transform.position = new Vector3(Utils.RoundToGrid(mouse.x + offset.x) - offset.x, Utils.RoundToGrid(mouse.y + offset.y) - offset.y, transform.position.z);
+        // The item space moves in half-unit steps and keeps its offset from the grid lines, so it
+        // ends up on the tile under the mouse however the object was aligned in the scene.
+        Vector3 anchor = itemSpace != null ? itemSpace.transform.position : transform.position;
+        float offsetX = anchor.x - Utils.RoundToGrid(anchor.x), offsetY = anchor.y - Utils.RoundToGrid(anchor.y);
+        Vector3 target = new Vector3(Utils.RoundToGrid(mouse.x - offsetX) + offsetX, Utils.RoundToGrid(mouse.y - offsetY) + offsetY, anchor.z);
+        transform.position += target - anchor;
     }
 
     /// <summary>

@@ -87,7 +87,7 @@ public class QuestLogUI : MonoBehaviour
             questItem.transform.localPosition = Vector3.down * questItemSpacing * questItems.Count;
             questItem.ActiveQuest = activeQuest;
             // The entry's button abandons its quest.
-            questItem.GetComponentInChildren<SpriteButton>().OnInteractAction += questItem.AbandonQuest;
+            questItem.GetComponentInChildren<SpriteButton>(true).OnInteractAction += questItem.AbandonQuest;
             questItems.Add(questItem);
         }
     }

@@ -127,7 +127,7 @@ public class SaveUI : UISoloWindow
             slot.OnSaveClicked += SaveSlotClicked;
             slot.OnCrossClicked += DeleteSave;
             // The slot's cross button.
-            slot.GetComponentInChildren<SpriteButton>().OnInteractAction += slot.CrossClicked;
+            slot.GetComponentInChildren<SpriteButton>(true).OnInteractAction += slot.CrossClicked;
             saveSlots.Add(slot);
         }
     }
@@ -180,6 +180,13 @@ public class SaveUI : UISoloWindow
         }
 
         CloseUI();
+
+        // The saved quests replace the current ones.
+        foreach (ActiveQuest activeQuest in QuestManager.instance.currentQuests.ToList())
+        {
+            QuestManager.instance.RemoveQuest(activeQuest);
+        }
+
         saveData.LoadGame();
         OnLoadFadeOutStart();
         GameManager.instance.WorldLoaded = true;

@@ -17,7 +17,7 @@ public class Table : MonoBehaviour, IInteractable
     /// <summary>
     /// Dirtiness from which each level starts: Clean, Messy, Dirty, VeryDirty (0 is Perfect).
     /// </summary>
-    [SerializeField] float[] levelThresholds = { 0.01f, 100f, 400f, 700f };
+    [SerializeField] float[] levelThresholds = { 0.01f, 100f, 500f, 800f };
     [SerializeField] float wipeSpeed = 300f;
 
     float dirtiness;
