@@ -283,6 +283,8 @@ namespace Host
             c.AddState("RentRoom", Asset<CustomerRentRoomState>("RentRoom"));
             c.AddState("Leaving", Asset<CustomerLeavingState>("Leaving"));
             c.AddState("Despawning", Asset<CustomerDespawningState>("Despawning"));
+            // Leave first: a guest leaving a rented room is spawned with Leave set (RentedRoom.VacateRoom)
+            From(c, "Leave", "Leaving", "Spawning", "HeadingToBar", "WaitingAtBar", "WaitingForBarSpot", "HeadingToSeat", "EatingAtTable", "BeingANuisance", "RentRoom");
             From(c, "HeadToBar", "HeadingToBar", "Spawning", "WaitingForBarSpot");
             From(c, "Despawn", "Despawning", "Spawning");
             From(c, "WaitAtBar", "WaitingAtBar", "HeadingToBar");
@@ -291,7 +293,6 @@ namespace Host
             From(c, "EatAtTable", "EatingAtTable", "HeadingToSeat");
             From(c, "Nuisance", "BeingANuisance", "EatingAtTable");
             From(c, "RentRoom", "RentRoom", "WaitingAtBar");
-            From(c, "Leave", "Leaving", "Spawning", "HeadingToBar", "WaitingAtBar", "WaitingForBarSpot", "HeadingToSeat", "EatingAtTable", "BeingANuisance", "RentRoom");
 
             // the cat: waits to be petted at its spawn, then wanders, goes to bed at night and sleeps
             var cat = CatController = new AnimatorController { name = "Cat" };

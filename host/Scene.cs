@@ -93,8 +93,10 @@ namespace Host
             InputStandIn.Reset();
             Make.Reset();
             Tables.Clear(); Seats.Clear(); Locks.Clear(); TalentSlots.Clear(); windowCount = 0;
+            locationTiles.Clear(); materialTiles.Clear();
             Assets.Build();
             CharacterSheets();
+            PlayerInfo.playerName = "Innkeeper"; // named before the game starts (the save file names carry it)
 
             StandIn.BeginLoad();
             world = Go("World", Vector3.zero).transform;
@@ -255,6 +257,7 @@ namespace Host
             Set(Add<GameTileMaps>(grid), "functionalTilemaps", new[] { FunctionalMap });
             Set(grid.GetComponent<GameTileMaps>(), "locationTilemaps", new[] { LocationMap });
             Set(grid.GetComponent<GameTileMaps>(), "materialTilemaps", new[] { MaterialMap });
+            Add<DisableOnPlay>(Renderer(Child(grid, "Editor grid guide"), 24, 15));
         }
 
         // ---------------------------------------------------------------- characters
@@ -519,7 +522,9 @@ namespace Host
 
             var money = Add<Money>(Go("Money", new Vector3(46, -8), ui));
             money.balance = new MoneyCalc(new Price(1, 0, 0));
-            Set(money, "balanceText", Text(money.gameObject, "Balance"));
+            var balance = Text(money.gameObject, "Balance");
+            Set(money, "balanceText", balance);
+            Add<CopyText>(Text(money.gameObject, "Balance shadow", 0.02f, -0.02f)).sourceText = balance;
             var moneyText = Go("MoneyText", Vector3.zero, Prefabs.transform);
             Set(money, "moneyTextPrefab", Add<TextMeshPro>(moneyText));
 
@@ -718,8 +723,10 @@ namespace Host
             Set(OrderUI, "tabs", tabs);
             Set(OrderUI, "catalogueElements", Elements(content, "Catalogue", -3, 8, false));
             Set(OrderUI, "basketElements", Elements(content, "Basket", 1.5f, 6, true));
-            var catalogueScroll = Add<ScrollArea>(Child(content, "Catalogue scroll", -2, 0));
-            var basketScroll = Add<ScrollArea>(Child(content, "Basket scroll", 2, 0));
+            var catalogueScroll = Add<ScrollArea>(Child(content, "Catalogue scroll", -3, 0.1f));
+            var basketScroll = Add<ScrollArea>(Child(content, "Basket scroll", 1.5f, 0.6f));
+            Clickable(catalogueScroll.gameObject, 2.5f, 4.5f, "UI", 6);   // the wheel scrolls the list under the mouse
+            Clickable(basketScroll.gameObject, 2.5f, 3.3f, "UI", 6);
             Set(OrderUI, "catalogueScroll", catalogueScroll);
             Set(OrderUI, "basketScroll", basketScroll);
             Set(OrderUI, "checkoutButton", Button(content, "Checkout", 2.5f, -2.5f));
@@ -891,8 +898,8 @@ namespace Host
             var fills = new List<GameObject>();
             for (int i = 0; i < 10; i++) fills.Add(Renderer(Child(go, "Fill " + (i + 1), i * 0.2f), 0.15f, 0.3f, "UI", 12).gameObject);
             slider.fills = fills.ToArray();
-            WithListener(Button(go, "Down", -0.5f, 0, 0.3f, 0.3f), slider.DecrementLevel);
-            WithListener(Button(go, "Up", 2.3f, 0, 0.3f, 0.3f), slider.IncrementLevel);
+            WithListener(Button(go, "Down", -0.5f, 0, 0.3f, 0.3f), slider.DecrementLevel).multiclick = true;
+            WithListener(Button(go, "Up", 2.3f, 0, 0.3f, 0.3f), slider.IncrementLevel).multiclick = true;
             return slider;
         }
 
@@ -936,6 +943,13 @@ namespace Host
             WithListener(Button(content, "Load game", 0, -1), () => SaveUI.OpenForLoading());
             WithListener(Button(content, "Disable tutorial", 1, -1), () => Tutorial.TutorialEnabled = false);
             WithListener(Button(content, "Title screen", 2, -1), () => PauseMenu.GoToTitleScreen());
+            // credits: a panel shown and hidden by EnableOnInteract, with a link that OpenHyperlinks opens
+            var credits = Child(content, "Credits", 0, -1.8f, false);
+            var link = Text(credits, "Website", 0, 0, "<link=\"https://example.com/tavern\">Website</link>");
+            link.fontSize = 3;
+            Add<OpenHyperlinks>(link);
+            EnableOnClick(Child(content, "Show credits", -2, -1), credits, true);
+            EnableOnClick(Child(credits, "Close credits", 1.5f, 0), credits, false);
             // character colour
             var picker = Window<ColorPicker>("ColorPicker");
             var indicator = Add<ColorButton>(Child(Content(picker), "Indicator", 0, 1));
@@ -962,6 +976,7 @@ namespace Host
             shirtColor.exampleColors = colors;
             Set(shirtColor, "currentColorSR", Player.GetComponent<CharacterCreator>().shirt);
             shirt.OnInteract.AddListener(shirtColor.ToggleColorPicker);
+            Add<NPCShowOff>(Character(Child(content, "Preview", 3, 0.6f), false).gameObject); // a turning look preview
 
             SaveUI = Window<SaveUI>("Save");
             var save = Content(SaveUI);
@@ -976,7 +991,16 @@ namespace Host
             Button(slotPrefab, "Cross", 1.6f, 0, 0.3f, 0.3f, 21);
             Set(SaveUI, "saveSlotPrefab", saveSlot);
             Set(SaveUI, "newSaveButton", Button(save, "New save", 0, -2.5f));
+            WithListener(Button(save, "Close", 3.5f, 2.6f, 0.3f, 0.3f), () => SaveUI.Open = false);
             Set(SaveUI, "firstQuests", new[] { Assets.ServeQuest, Assets.PorridgeQuest });
+        }
+
+        static void EnableOnClick(GameObject go, GameObject target, bool enable)
+        {
+            Clickable(go, 0.8f, 0.4f, "UI", 20);
+            var e = Add<EnableOnInteract>(go);
+            e.go = target;
+            e.enable = enable;
         }
 
         static void Staff()
@@ -1065,6 +1089,9 @@ namespace Host
             WithListener(Tip(Button(hud, "Hire staff", 12, 0)), () => HireStaffUI.ToggleUI());
             WithListener(Tip(Button(hud, "Inventory", 13, 0)), () => InventoryUI.ToggleUI());
             WithListener(Tip(Button(hud, "Settings", 14, 0)), () => PauseMenu.ToggleUI());
+            var help = Child(hud, "Help", 15, 0);
+            Clickable(help, 0.4f, 0.4f, "UI", 20);
+            Add<HoverEnable>(help).toEnable = new[] { Renderer(Child(help, "Controls", 0, 1.5f, false), 3, 2, "UI", 200).gameObject };
         }
 
         // ---------------------------------------------------------------- placed objects
@@ -1099,6 +1126,9 @@ namespace Host
             seat.placeable = chair;
             seat.mainSeat = true;
             Add<Sitable>(chair).seats = new List<Seat> { seat };
+            var joiner = Add<Joiner>(chair);   // chairs side by side join into a bench (axis X)
+            Set(joiner, "spacing", 0.5f);
+            foreach (var end in new[] { "single", "start", "middle", "end" }) Set(joiner, end + "Sprite", Sprite("Bench " + end));
             var candle = PlaceablePrefab(Assets.Candle);
             Set(candle, "surfaceItem", true);
             Add<LightSource>(candle).lightLevel = 5;

@@ -13,7 +13,7 @@ public class ContentLock : MonoBehaviour {
         unlocked = true;
     }
 
-    protected virtual void Unlock() {
+    public virtual void Unlock() {
         // Listeners run before unlocked becomes true.
         CommonReferences.instance.OnUnlocked.Invoke(contentLockID);
         unlocked = true;

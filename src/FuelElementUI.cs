@@ -54,7 +54,6 @@ public class FuelElementUI:SlotUIRecipe
 	public override bool MouseUp()
 	{
 		
-		base.MouseUp();
 		CallOnSlotLeftClick();
 		UpdateElement();
 		return true;

@@ -54,6 +54,17 @@ public class InteractObject : MonoBehaviour
         if (pressed && mouse.leftButton.isPressed) Hold();
         if (mouse.leftButton.wasReleasedThisFrame) Release();
         if (mouse.rightButton.wasPressedThisFrame) SelectObject.instance.SelectAtMouse();
+        Scroll(mouse.scroll.ReadValue().y);
+    }
+
+    /// <summary>
+    /// The wheel scrolls the ScrollArea under the mouse: up for a positive value.
+    /// </summary>
+    void Scroll(float scroll)
+    {
+        if (scroll == 0 || !(Utils.GetMonoAtMouse<ScrollArea>() is ScrollArea area)) return;
+        if (scroll > 0) area.ScrollUp();
+        else area.ScrollDown();
     }
 
     /// <summary>

@@ -35,8 +35,13 @@ public class ItemContainer : MonoBehaviour, IInteractable, IHoverable
         Container container = GetComponent<Container>();
         if (container != null)
         {
+            // A click on a slot quick-moves its item to the player (Utils.SlotLeftClicked/SlotRightClicked).
             for (int i = 0; i < slotUIs.Length; i++)
+            {
                 slotUIs[i].Slot = container.slots[i];
+                slotUIs[i].OnSlotLeftClick += Utils.SlotLeftClicked;
+                slotUIs[i].OnSlotRightClick += Utils.SlotRightClicked;
+            }
         }
 
         content.SetActive(open);

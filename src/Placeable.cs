@@ -85,6 +85,13 @@ public class Placeable : MonoBehaviour, ISelectable
             return false;
         }
 
+        // Furniture (anything that is not a surface item) stays put while the tavern is open.
+        if (!surfaceItem && TavernManager.instance.Open)
+        {
+            CommonReferences.instance.OnTavernMustBeClosed();
+            return false;
+        }
+
         PickUp();
         return true;
     }
@@ -141,12 +148,10 @@ public class Placeable : MonoBehaviour, ISelectable
             return;
         }
 
-        // The item space moves in half-unit steps and keeps its offset from the grid lines, so it
-        // ends up on the tile under the mouse however the object was aligned in the scene.
-        Vector3 anchor = itemSpace != null ? itemSpace.transform.position : transform.position;
-        float offsetX = anchor.x - Utils.RoundToGrid(anchor.x), offsetY = anchor.y - Utils.RoundToGrid(anchor.y);
-        Vector3 target = new Vector3(Utils.RoundToGrid(mouse.x - offsetX) + offsetX, Utils.RoundToGrid(mouse.y - offsetY) + offsetY, anchor.z);
-        transform.position += target - anchor;
+        // The first build square moves in half-unit steps onto the tile under the mouse, keeping its
+        // place within its tile, however the object was aligned (or mirrored) in the scene.
+        Vector3 anchor = itemSpace != null ? itemSpace.buildSquares[0].transform.position : transform.position;
+        transform.position += WorldGrid.GetTilePosition(mouse) - WorldGrid.GetTilePosition(anchor);
     }
 
     /// <summary>

@@ -29,6 +29,7 @@ public class RepLock : MonoBehaviour
         }
         if (rep >= reputationReward.repNumber)
         {
+            GetComponent<ContentLock>().Unlock();
             Destroy(this.gameObject);
         }
     }

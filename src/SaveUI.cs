@@ -86,25 +86,17 @@ public class SaveUI : UISoloWindow
         GameManager.instance.WorldLoaded = true;
     }
 
-    public void OpenForSaving()
-    {
-        loading = false;
-        Open = true;
-    }
+    public void OpenForSaving() => OpenFor(false);
 
-    public void OpenForLoading()
-    {
-        loading = true;
-        Open = true;
-    }
+    public void OpenForLoading() => OpenFor(true);
 
-    protected override void OpenUI()
+    // Also switches a window that is already open to the other use.
+    private void OpenFor(bool loading)
     {
-        if (open) return;
-
+        this.loading = loading;
         newSaveButton.gameObject.SetActive(!loading);
         ListSaves();
-        base.OpenUI();
+        Open = true;
     }
 
     private void ListSaves()
@@ -179,8 +171,6 @@ public class SaveUI : UISoloWindow
             return;
         }
 
-        CloseUI();
-
         // The saved quests replace the current ones.
         foreach (ActiveQuest activeQuest in QuestManager.instance.currentQuests.ToList())
         {
@@ -188,6 +178,8 @@ public class SaveUI : UISoloWindow
         }
 
         saveData.LoadGame();
+        // Closed once the world is loaded (the rented room pop-up looks at the loaded rooms).
+        CloseUI();
         OnLoadFadeOutStart();
         GameManager.instance.WorldLoaded = true;
     }

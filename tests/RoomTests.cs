@@ -1,0 +1,130 @@
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// J3: renting a room for the night; the room's contents, doors, the bed and the morning after.
+/// </summary>
+public class RoomTests
+{
+    static void Click(Vector3 p, string button = "click") => Play.Input(System.FormattableString.Invariant($"move {p.x} {p.y}"), button);
+
+    /// <summary>Opens the tavern and steps until a customer (made to prefer a room) asks for one at the bar.</summary>
+    static Customer RoomGuest()
+    {
+        Play.Input("key o");
+        for (int i = 0; i < 1000; i++)
+        {
+            Host.Program.Frames(1);
+            foreach (var c in Object.FindObjectsOfType<Customer>())
+            {
+                if (c.customerState == CustomerState.HeadingToBar) c.preference = CustomerPreference.Room;
+                if (c.CurrentRequest is RoomRequest) return c;
+            }
+        }
+        return null;
+    }
+
+    static void Rent(Customer guest)
+    {
+        Click(guest.transform.position + Vector3.down * 0.2f);
+        Assert.True(RentRoomUI.instance.Open);
+        Click(Object.FindObjectOfType<RentedRoomHighlightUI>().transform.position);
+        Click(RentRoomUI.instance.transform.Find("Content/Rent").position);
+    }
+
+    static int Reputation() => new[] { 0, 100, 350, 850 }[TavernReputation.instance.Milestone] + TavernReputation.instance.ReputationExp;
+
+    [Fact]
+    public void GuestPaysSpendsTheNightAndLeavesInTheMorning()
+    {
+        Play.Start(tutorials: false);
+        RentedRoom room = Host.Scene.Room;
+        Door door = Host.Scene.RoomDoor;
+        Customer guest = RoomGuest();
+        int offer = ((RoomRequest)guest.CurrentRequest).offer.ToCopper(), money = Money.instance.balance.ToCopper();
+        Assert.InRange(offer, 3000, 5900);
+
+        Rent(guest);
+        Assert.Equal(money + offer, Money.instance.balance.ToCopper());
+        Assert.Same(room, guest.rentedRoom);
+        Assert.Equal(CustomerState.RentRoom, guest.customerState);
+        Assert.True(door.Open);
+        for (int i = 0; i < 400 && guest != null; i++) Host.Program.Frames(1);
+        Assert.True(guest == null);
+        Assert.False(room.Vacant);
+        Assert.True(door.locked && !door.Open);
+
+        int comfort = room.comfort;
+        Click(Host.Scene.BedPosition);
+        Assert.True(door.knock);
+        Click(Host.Scene.RoomDoorPosition);
+        Customer leaving = Object.FindObjectsOfType<Customer>().Single(c => c.transform.position == room.customerEnterLocation.position);
+        Assert.Equal(400 + 4 * comfort, leaving.ReputationGain);
+        Play.Wait(0.5f);
+        Assert.Equal(CustomerState.Leaving, leaving.customerState);
+        Assert.True(Reputation() >= 400);
+        Assert.True(room.Vacant && door.Open && !door.locked);
+        Assert.False(Host.Scene.RoomBed.BedMade);
+        Assert.True(room.dirtiness > 0);
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void DoorsInstantLeaveDirtAndAnInvalidRoom()
+    {
+        Play.Start(tutorials: false);
+        RentedRoom room = Host.Scene.Room;
+        Door door = Host.Scene.RoomDoor;
+        Click(Host.Scene.RoomDoorPosition);
+        Assert.True(door.Open);
+
+        // a guest in a clean room, the player sleeps twice: the second night the guest leaves at once
+        var guest = new SaveData().SaveCharacter(Host.Scene.Player.GetComponent<CharacterCreator>());
+        room.SetCustomerInRoom(guest);
+        Click(Host.Scene.RoomDoorPosition);
+        Assert.True(door.locked && !door.Open);               // locked: the click changes nothing
+        Click(Host.Scene.BedPosition);
+        Click(Host.Scene.BedPosition);
+        Assert.Equal(400 + 4 * room.comfort, Reputation());
+        Assert.True(room.Vacant);
+
+        // the room was left messy: the next guest costs reputation
+        room.SetCustomerInRoom(guest);
+        Click(Host.Scene.BedPosition);
+        Click(Host.Scene.BedPosition);
+        Assert.Equal(300 + 4 * room.comfort, Reputation());
+
+        // the bed moved out to the bedroom in build mode: the room can't be picked
+        Play.Input("key b");
+        Click(new Vector3(3.25f, 7f), "rclick");
+        Click(new Vector3(-4.25f, 6.25f));
+        Play.Input("key b");
+        Assert.False(room.isValid);
+        Assert.Empty(RentingRoomsManager.instance.GetAllAvailableRooms());
+        var log = new List<string>();
+        StandIn.Output = log.Add;
+        RentRoomUI.instance.OpenForRequest(new RoomRequest(null, new Price(0, 40, 0), 0));
+        var highlight = Object.FindObjectOfType<RentedRoomHighlightUI>();
+        Click(highlight.transform.position);
+        Assert.False(highlight.Selected);
+        Assert.Contains(log, l => l.Contains("Room missing required items"));
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void BlockedPathSendsTheGuestAway()
+    {
+        Play.Start(tutorials: false);
+        Host.Scene.Place<Table>(Host.Assets.Table, Host.Scene.RoomDoorPosition);
+        Customer guest = RoomGuest();
+        var log = new List<string>();
+        StandIn.Output = log.Add;
+        Rent(guest);
+        Assert.Contains(log, l => l.Contains("Path is blocked"));
+        Assert.True(Host.Scene.Room.Vacant);
+        Assert.Equal(CustomerState.Leaving, guest.customerState);
+        Assert.Empty(StandIn.Errors);
+    }
+}
