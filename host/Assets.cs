@@ -324,7 +324,15 @@ namespace Host
             foreach (var sit in new[] { "SitDown", "SitUp", "SitRight" }) ch.AddTransition(null, "Sit", sit);
             ch.AddTransition("Sit", "Idle", "Stand");
             ch.AddTransition(null, "Drink", "Drink");
-            ch.AddTransition("Drink", "Idle", a => a.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1);
+            ch.AddTransition("Drink", "Sit", a => a.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1);   // drinks seated
+            // the frames (CharacterAnimator.fullBodyIndex into the 9-frame sheets of Scene.CharacterSheets): stand 0,
+            // walk 1-4, sit 5, the cup raised 6, the tool raised 7 and down 8 (its hit at 0.3 s)
+            void Frames(string state, float frameTime, params int[] frames) => ch.AddKeys(state, typeof(CharacterAnimator), "fullBodyIndex", frameTime, frames);
+            Frames("Idle", 1, 0);
+            Frames("Walk", 0.25f, 1, 2, 3, 4);
+            Frames("Sit", 1, 5);
+            Frames("Drink", 0.25f, 5, 6, 6, 5);
+            Frames("ToolRight", 0.25f, 7, 8);
         }
 
         static InputActionReference Key(string name, string key, List<InputActionReference> list)

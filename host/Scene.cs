@@ -123,7 +123,7 @@ namespace Host
         {
             foreach (var part in parts)
                 foreach (var look in new[] { "A", "B" })
-                    StandIn.AddResource($"Characters/{part}/{look}", Sprites($"{part}{look}", 8));
+                    StandIn.AddResource($"Characters/{part}/{look}", Sprites($"{part}{look}", 9));
         }
 
         // ---------------------------------------------------------------- first objects: engine-side singletons
@@ -1089,8 +1089,11 @@ namespace Host
             WithListener(Tip(Button(hud, "Hire staff", 12, 0)), () => HireStaffUI.ToggleUI());
             WithListener(Tip(Button(hud, "Inventory", 13, 0)), () => InventoryUI.ToggleUI());
             WithListener(Tip(Button(hud, "Settings", 14, 0)), () => PauseMenu.ToggleUI());
-            var help = Child(hud, "Help", 15, 0);
+            var help = Child(hud, "Help", 15, 0, false);      // shown a few seconds after the start
             Clickable(help, 0.4f, 0.4f, "UI", 20);
+            var helpTimer = Add<EnableTimer>(hud);
+            helpTimer.time = 2;
+            helpTimer.goToEnable = help;
             Add<HoverEnable>(help).toEnable = new[] { Renderer(Child(help, "Controls", 0, 1.5f, false), 3, 2, "UI", 200).gameObject };
         }
 
@@ -1139,8 +1142,10 @@ namespace Host
             var crafter = Add<Crafter>(pot);
             Set(crafter, "recipies", new[] { Assets.MaltRecipe, Assets.WortRecipe, Assets.KegRecipe, Assets.PorridgeRecipe });
             Set(crafter, "openSound", OpenSound.Metal);
-            var progress = Child(Prefabs, "Progress");
-            Set(Add<ProgressBar>(progress), "progressGO", Child(progress, "Fill"));
+            var progress = Child(Prefabs, "Progress");         // a progress circle: one sprite per step, the last for done
+            var circle = Add<ProgressCircle>(progress);
+            Set(circle, "spriteRenderer", Renderer(progress, 0.3f, 0.3f, "UI", 100));
+            Set(circle, "states", Sprites("Progress circle", 6));
             Set(pot.GetComponent<DoWork>(), "progressorPrefab", progress);
             var fire = PlaceablePrefab(Assets.Fireplace);
             Add<HeatSource>(fire).heatLevel = 20;
@@ -1255,6 +1260,10 @@ namespace Host
             Set(RoomDoor, "openGameObjects", new List<GameObject> { Child(doorGo, "Open", 0, 0, false) });
             Set(RoomDoor, "closedGameObjects", new List<GameObject> { Child(doorGo, "Closed") });
             Set(RoomDoor, "doorBlocker", Child(doorGo, "Blocker", 0, 0, false));
+            var plate = Add<NumberFont>(Child(doorGo, "Number plate", 0, 0.8f));   // the room number in digit sprites
+            plate.numberSR = new[] { Renderer(Child(plate, "Ones", 0.06f), 0.1f, 0.15f, "Default", 3), Renderer(Child(plate, "Tens", -0.06f), 0.1f, 0.15f, "Default", 3) };
+            plate.numberFonts = Sprites("Digit", 10);
+            plate.Number = Room.roomNumber;                    // as the editor's UpdateNumber context menu bakes it
             Room.door = RoomDoor;
             RoomsManager().rentedRooms = new List<RentedRoom> { Room };
             RoomBed = Place<NPCBed>(Assets.Bed, new Vector3(3.25f, 6.75f));     // tiles y 6.5 and 7

@@ -104,24 +104,9 @@ public class ActionBarInventory : MonoBehaviour
         return slots[selectedIndex];
     }
 
-    /// <summary>
-    /// Stacks onto an equal instance first, then takes the first empty slot.
-    /// </summary>
     public bool AddItemInstance(ItemInstance itemInstance)
     {
-        foreach (Slot slot in slots)
-        {
-            if (slot.ContainsItemInstance(itemInstance) && slot.AddItem(itemInstance))
-                return true;
-        }
-
-        foreach (Slot slot in slots)
-        {
-            if (slot.IsSlotEmpty() && slot.AddItem(itemInstance))
-                return true;
-        }
-
-        return false;
+        return Container.AddItemInstance(slots, itemInstance);
     }
 
     void SlotLeftClicked(SlotUI slotUI)

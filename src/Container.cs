@@ -28,11 +28,16 @@ public class Container : MonoBehaviour
         }
     }
 
+    public bool AddItemInstance(ItemInstance itemInstance)
+    {
+        return AddItemInstance(slots, itemInstance);
+    }
+
     /// <summary>
     /// Stacks onto a slot holding an equal instance first, else takes the first empty slot that
-    /// accepts it. False when no slot takes it.
+    /// accepts it. False when no slot takes it. Also serves Inventory and ActionBarInventory.
     /// </summary>
-    public bool AddItemInstance(ItemInstance itemInstance)
+    public static bool AddItemInstance(Slot[] slots, ItemInstance itemInstance)
     {
         foreach (var slot in slots)
         {

@@ -108,7 +108,7 @@ public class CustomerSpeech : MonoBehaviour
 
     /// <summary>
     /// Returns true when a remark was attempted, even if Chat dropped it. Tavern dirt beyond
-    /// Somewhat wins over table dirt. A null table counts as clean.
+    /// Clean wins over table dirt. A null table counts as clean.
     /// </summary>
     bool ChatAboutCleanliness(Table table)
     {

@@ -13,10 +13,10 @@ public static class Extensions
     }
 
     /// <summary>
-    /// A copy of the vector with the given components replaced.
+    /// A copy of the vector with x replaced (the only component callers replace).
     /// </summary>
-    public static Vector3 Replace(this Vector3 vector, float? x = null, float? y = null, float? z = null)
+    public static Vector3 Replace(this Vector3 vector, float x)
     {
-        return new Vector3(x ?? vector.x, y ?? vector.y, z ?? vector.z);
+        return new Vector3(x, vector.y, vector.z);
     }
 }

@@ -47,24 +47,9 @@ public class Inventory : MonoBehaviour
         }
     }
 
-    /// <summary>
-    /// Stacks onto an equal instance first, then takes the first empty slot.
-    /// </summary>
     public bool AddItemInstance(ItemInstance itemInstance)
     {
-        foreach (Slot slot in slots)
-        {
-            if (slot.ContainsItemInstance(itemInstance) && slot.AddItem(itemInstance))
-                return true;
-        }
-
-        foreach (Slot slot in slots)
-        {
-            if (slot.IsSlotEmpty() && slot.AddItem(itemInstance))
-                return true;
-        }
-
-        return false;
+        return Container.AddItemInstance(slots, itemInstance);
     }
 
     // Like Utils.SlotLeftClicked: only with nothing on the mouse and shift up (shift picks the stack up).

@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Covers locked content until the tavern reputation milestone reaches the reward's number, then
-/// destroys itself.
+/// unlocks its ContentLock and destroys itself.
 /// </summary>
 public class RepLock : MonoBehaviour
 {

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
@@ -10,18 +11,24 @@ public class CharacterTests
     {
         Play.Start(tutorials: false);
         ReskinAnimation[] parts = Object.FindObjectOfType<Customer>().GetComponentsInChildren<ReskinAnimation>();
+        CharacterAnimator customer = parts[0].GetComponentInParent<CharacterAnimator>();
         Assert.Equal(14, parts.Length);
         foreach (ReskinAnimation part in parts)
         {
             Assert.Matches($"^Characters/{part.name}/[AB]$", part.spriteSheetName);
-            Assert.Equal(part.name + part.spriteSheetName[^1] + "0", part.GetComponent<SpriteRenderer>().sprite.name);
+            Assert.Equal(part.name + part.spriteSheetName[^1] + customer.fullBodyIndex, part.GetComponent<SpriteRenderer>().sprite.name);
             Assert.Contains(part.GetComponent<SpriteRenderer>().color, new[] { Color.white, new Color(0.8f, 0.6f, 0.4f, 1), new Color(0.4f, 0.3f, 0.2f, 1) });
         }
 
         CharacterAnimation player = Host.Scene.PlayerController.characterAnimation;
         Animator animator = player.sprites.GetComponent<Animator>();
+        CharacterAnimator body = player.characterAnimator;
         InputStandIn.PressKey("a");
         Host.Program.Frames(5);
+        int step = body.fullBodyIndex, customerStep = customer.fullBodyIndex;
+        Host.Program.Frames(5);   // a walk frame lasts 0.25 s
+        Assert.Equal((1, 2, true), (step, body.fullBodyIndex, customerStep != customer.fullBodyIndex));
+        Assert.All(body.reskins.Concat(customer.reskins), r => Assert.EndsWith("" + r.GetComponentInParent<CharacterAnimator>().fullBodyIndex, r.GetComponent<SpriteRenderer>().sprite.name));
         Assert.Equal((Direction.Left, -1f), (player.Direction, player.sprites.transform.localScale.x));
         Assert.True(animator.GetCurrentAnimatorStateInfo(0).IsName("Walk"));
         InputStandIn.ReleaseKey("a");

@@ -93,6 +93,8 @@ public class WindowsTests
         Play.Start(tutorials: false);
         var hints = StandIn.Get<GameObject>(MouseContext.instance, "leftHint");
         var cursor = StandIn.Get<SpriteRenderer>(CursorManager.instance, "cursorRenderer");
+        GameObject help = Host.Scene.TavernUI.transform.Find("Help").gameObject;
+        Assert.False(help.activeSelf);                          // EnableTimer shows it a little later
 
         Play.Input(Move(Host.Scene.ToolbarButton.transform.position));
         Assert.True(ItemTooltip.instance.Visible);
@@ -107,6 +109,13 @@ public class WindowsTests
         Play.Input("move 0 -5");
         Assert.False(hints.activeSelf);
         Assert.Equal("Pointer", cursor.sprite.name);
+
+        DoWork work = Host.Scene.Crafter.GetComponent<DoWork>();
+        work.StartWork(4);
+        work.AddWorkDone(2);
+        Assert.Equal("Progress circle2", StandIn.Get<SpriteRenderer>(work.GetComponentInChildren<ProgressCircle>(), "spriteRenderer").sprite.name);
+        Play.Wait(2);
+        Assert.True(help.activeSelf);
     }
 
     [Fact]

@@ -1,6 +1,6 @@
 // Stand-in for Unity: Animator, StateMachineBehaviour, AnimatorStateInfo, and a plain controller asset
-// (AnimatorController: not Unity's editor class) that the host builds in code. Nothing is animated: the
-// animator runs the state machine, its behaviours and timed events.
+// (AnimatorController: not Unity's editor class) that the host builds in code. Nothing is drawn: the
+// animator runs the state machine, its behaviours, timed events and stepped int keys (a clip's frame indexes).
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -19,6 +19,7 @@ namespace UnityEngine
             public bool loop = true;
             public StateMachineBehaviour[] behaviours;
             public readonly List<(float time, string function)> events = new List<(float, string)>();
+            public readonly List<(Type component, string field, float frameTime, int[] values)> keys = new List<(Type, string, float, int[])>();
         }
 
         // from == null: from any state. A trigger transition consumes its trigger (and may re-enter the
@@ -45,6 +46,9 @@ namespace UnityEngine
         public void AddTransition(string from, string to, Func<Animator, bool> condition) => transitions.Add(new Transition { from = from, to = to, condition = condition });
         // Calls functionName (SendMessage to the animator's object) when the state has run `time` seconds (each loop).
         public void AddEvent(string stateName, float time, string functionName) => GetState(stateName).events.Add((time, functionName));
+        // While the state plays, sets the int `field` of the `component` on the animator's object to values[i]
+        // from i * frameTime seconds (in each loop; the last value holds to the loop's end).
+        public void AddKeys(string stateName, Type component, string field, float frameTime, params int[] values) => GetState(stateName).keys.Add((component, field, frameTime, values));
         public State GetState(string name) => states.Find(s => s.name == name);
     }
 
@@ -117,6 +121,14 @@ namespace UnityEngine
             current = next;
             stateTime = 0;
             Call(current, (b, info) => b.OnStateEnter(this, info, 0));
+            Keys();
+        }
+
+        void Keys()
+        {
+            float t = current.loop && current.length > 0 ? stateTime % current.length : stateTime;
+            foreach (var (component, field, frameTime, values) in current.keys)
+                component.GetField(field).SetValue(GetComponent(component), values[Math.Min((int)(t / frameTime), values.Length - 1)]);
         }
 
         internal void Step(float dt)
@@ -140,6 +152,7 @@ namespace UnityEngine
             }
             float before = stateTime;
             stateTime += dt * speed;
+            Keys();
             foreach (var (time, function) in current.events.ToArray())
                 if (Crossed(before, stateTime, time, current)) gameObject.SendMessage(function);
             Call(current, (b, info) => b.OnStateUpdate(this, info, 0));
