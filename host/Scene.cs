@@ -253,6 +253,8 @@ namespace Host
             Area(-1.5f, 4, -1, 4.5f, floor, Locations.Hallway, GroundType.Wood);           // stairs tavern - hallway
             Area(-2.5f, 5, -2, 5.5f, floor, Locations.Bedroom, GroundType.Wood);           // bedroom door
             Area(0, 5, 0.5f, 5.5f, floor, Locations.Hallway, GroundType.Wood);             // rented room door
+            Area(-8, 0, -6.5f, 0.5f, road, Locations.Outside, GroundType.Grass);           // the back yard...
+            Area(-6.5f, 0, -6, 0.5f, floor, Locations.Tavern, GroundType.Wood);            // ...and the back door
 
             Set(Add<GameTileMaps>(grid), "functionalTilemaps", new[] { FunctionalMap });
             Set(grid.GetComponent<GameTileMaps>(), "locationTilemaps", new[] { LocationMap });

@@ -18,18 +18,18 @@ public class BuildTests
     static string Error => Object.FindObjectOfType<ErrorText>()?.textBox.text;
 
     [Fact]
-    public void WalkingRightCrossesIntoTheRentedRoomAndStopsAtItsWall()
+    public void WalkingRightCrossesIntoTheTavernAndStopsAtItsWall()
     {
         Play.Start(tutorials: false);
         PlayerController player = PlayerController.instance;
-        player.transform.position = new Vector3(-1.75f, 5.25f);   // the hallway, in the row of the room's door
+        player.transform.position = new Vector3(-7.75f, 0.25f);   // the back yard, in the row of the back door
         var locations = new List<Locations>();
         int moving = 0;
         player.OnLocationChanged += locations.Add;
         player.OnPlayerMoving += () => moving++;
 
-        Hold("d", 2.5f);
-        Assert.Equal(new[] { Locations.Hallway, Locations.RentedRoom }, locations);
+        Hold("d", 5f);
+        Assert.Equal(new[] { Locations.Outside, Locations.Tavern }, locations);
         Assert.InRange(player.transform.position.x, 3.5f, 4f);     // the wall tiles start at x 4
         Assert.True(moving > 10);
         Assert.NotEqual(1f, Scene.Player.GetComponent<AudioSource>().pitch);   // footsteps on wood
