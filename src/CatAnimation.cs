@@ -1,6 +1,6 @@
 /// <summary>
-/// The cat's looks: direction and walking come from CharacterAnimBase (set by NPC); Sleep curls
-/// it up until it moves again.
+/// The cat's looks: direction and walking come from CharacterAnimBase (set by NPC); Sleep triggers
+/// its sleeping animation.
 /// </summary>
 public class CatAnimation : CharacterAnimBase
 {

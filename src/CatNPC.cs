@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// The tavern cat. Its Animator runs the Cat*State behaviours (Spawning, WalkAround, HeadToBed,
-/// Sleep). Clicking it pets it: the relationship grows. At nightfall it heads to bed; when the
-/// player sleeps it is put straight into its bed.
+/// The tavern cat. Its Animator runs the cat state behaviours (CatStateSpawning, CatWalkAroundState,
+/// HeadToBed, CatStateSleep). Clicking it pets it: the relationship grows. At nightfall it heads to
+/// bed; when the player sleeps it is put straight into its bed.
 /// </summary>
 public class CatNPC : NPC, IInteractable
 {

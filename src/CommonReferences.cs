@@ -99,8 +99,8 @@ public class CommonReferences : MonoBehaviour
     }
 
     /// <summary>
-    /// Runs before the mouse dispatcher (InteractObject), so every reader this frame sees the new
-    /// position.
+    /// Must run before the mouse dispatcher (InteractObject), so every reader this frame sees the
+    /// new position.
     /// </summary>
     void Update()
     {

@@ -199,7 +199,8 @@ public class Customer : MonoBehaviour, IInteractable
     }
 
     /// <summary>
-    /// Leaves after finishing its meal (not sent away or kicked out).
+    /// Called when it leaves after finishing its meal (not sent away or kicked out); raises
+    /// OnImportantGuestLeaveWillingly for an important guest.
     /// </summary>
     public void LeaveWillingly()
     {

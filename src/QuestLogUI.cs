@@ -86,7 +86,6 @@ public class QuestLogUI : MonoBehaviour
             QuestItemUI questItem = Instantiate(questItemPrefab, questItemsParent);
             questItem.transform.localPosition = Vector3.down * questItemSpacing * questItems.Count;
             questItem.ActiveQuest = activeQuest;
-            // The entry's button abandons its quest.
             questItem.GetComponentInChildren<SpriteButton>(true).OnInteractAction += questItem.AbandonQuest;
             questItems.Add(questItem);
         }

@@ -10,7 +10,7 @@ using UnityEngine;
 /// <summary>
 /// The save and load window. It lists the save files of Application.persistentDataPath as
 /// SaveSlotUIs; loading tells whether a click loads a save or overrides it with a new one. A save
-/// file is a SaveData written as JSON, named save_innkeeper_tavern_day_month_year. The scene
+/// file is a SaveData written as JSON, named save_player_tavern_day_season_year. The scene
 /// starts as a new game; OnLoadFadeOutStart is raised once the world (new or loaded) is in place,
 /// just before GameManager.WorldLoaded is set.
 /// </summary>
@@ -110,7 +110,6 @@ public class SaveUI : UISoloWindow
         if (!Directory.Exists(SaveFolder))
             return;
 
-        // Newest first.
         foreach (string file in Directory.GetFiles(SaveFolder, "save_*").OrderByDescending(File.GetLastWriteTimeUtc))
         {
             SaveSlotUI slot = Instantiate(saveSlotPrefab, saveSlotsParent);

@@ -42,7 +42,7 @@ namespace UnityEngine
             return s;
         }
         public void AddTransition(string from, string to, string trigger) => transitions.Add(new Transition { from = from, to = to, trigger = trigger });
-        // e.g. a => a.GetBool("Moving"), a => a.GetInteger("Direction") == 2, a => a.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1
+        // e.g. a => a.GetBool("Moving"), a => a.GetCurrentAnimatorStateInfo(0).normalizedTime >= 1
         public void AddTransition(string from, string to, Func<Animator, bool> condition) => transitions.Add(new Transition { from = from, to = to, condition = condition });
         // Calls functionName (SendMessage to the animator's object) when the state has run `time` seconds (each loop).
         public void AddEvent(string stateName, float time, string functionName) => GetState(stateName).events.Add((time, functionName));
@@ -88,11 +88,9 @@ namespace UnityEngine
         [NonSerialized] string play;
 
         public void SetTrigger(string name) => triggers.Add(name);
-        public void ResetTrigger(string name) => triggers.Remove(name);
         public void SetBool(string name, bool value) => bools[name] = value;
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
         public void SetInteger(string name, int value) => ints[name] = value;
-        public int GetInteger(string name) => ints.TryGetValue(name, out var v) ? v : 0;
         public void SetFloat(string name, float value) => floats[name] = value;
         public float GetFloat(string name) => floats.TryGetValue(name, out var v) ? v : 0;
         public void Play(string stateName, int layer = -1) => play = stateName;

@@ -8,7 +8,6 @@ namespace UnityEngine
     {
         static string dataPath;
         public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
         // Settable here (tests use a temporary folder); by default a folder under the local app data, else ./saves.
         public static string persistentDataPath
         {
@@ -24,18 +23,11 @@ namespace UnityEngine
             }
             set => dataPath = value;
         }
-        public static event Action quitting;
 
         public static void OpenURL(string url)
         {
             StandIn.OpenedUrls.Add(url);
             StandIn.Output("[open url] " + url);
-        }
-
-        public static void Quit()
-        {
-            StandIn.QuitRequested = true;
-            quitting?.Invoke();
         }
     }
 

@@ -25,7 +25,6 @@ namespace UnityEngine
         [SerializeField] AudioClip m_Clip;
         [SerializeField] float m_Volume = 1, m_Pitch = 1;
         [SerializeField] bool m_Loop, m_Mute;
-        [SerializeField] AudioMixerGroup m_Output;
         [System.NonSerialized] bool playing, paused;
         [System.NonSerialized] float startedAt, pausedAt;
 
@@ -34,7 +33,6 @@ namespace UnityEngine
         public float pitch { get => m_Pitch; set => m_Pitch = value; }
         public bool loop { get => m_Loop; set => m_Loop = value; }
         public bool mute { get => m_Mute; set => m_Mute = value; }
-        public AudioMixerGroup outputAudioMixerGroup { get => m_Output; set => m_Output = value; }
         public bool isPlaying => playing && !paused && m_Clip != null && (m_Loop || Time.time - startedAt < m_Clip.length);
 
         public float time
@@ -68,11 +66,5 @@ namespace UnityEngine.Audio
         readonly Dictionary<string, float> parameters = new Dictionary<string, float>();
         public bool SetFloat(string name, float value) { parameters[name] = value; return true; }
         public bool GetFloat(string name, out float value) => parameters.TryGetValue(name, out value);
-        public bool ClearFloat(string name) => parameters.Remove(name);
-    }
-
-    public class AudioMixerGroup : Object
-    {
-        public AudioMixer audioMixer;
     }
 }

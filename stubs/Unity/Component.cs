@@ -16,15 +16,12 @@ namespace UnityEngine
 
         public T GetComponent<T>() => m_GameObject.GetComponent<T>();
         public Component GetComponent(Type type) => m_GameObject.GetComponent(type);
-        public bool TryGetComponent<T>(out T component) => m_GameObject.TryGetComponent(out component);
         public T[] GetComponents<T>() => m_GameObject.GetComponents<T>();
         public T GetComponentInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>(bool includeInactive = false) => m_GameObject.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>(bool includeInactive = false) => m_GameObject.GetComponentInParent<T>(includeInactive);
         public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
             => m_GameObject.SendMessage(methodName, value, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-            => m_GameObject.BroadcastMessage(methodName, value, options);
     }
 
     public class Behaviour : Component
@@ -43,8 +40,6 @@ namespace UnityEngine
     {
         [NonSerialized] internal bool awoken, enabledCalled, started;
 
-        public static void print(object message) => Debug.Log(message);
-
         // Runs the routine at once up to its first yield; the engine resumes it in later frames.
         public Coroutine StartCoroutine(IEnumerator routine)
         {
@@ -60,7 +55,6 @@ namespace UnityEngine
             return c;
         }
         public void StopCoroutine(Coroutine routine) { if (routine != null) routine.done = true; }
-        public void StopAllCoroutines() => StandIn.StopCoroutines(this);
 
         // Calls the named method (private too) after time seconds of scaled time.
         public void Invoke(string methodName, float time)
@@ -69,9 +63,5 @@ namespace UnityEngine
                 Debug.LogError($"Trying to Invoke method: {GetType().Name}.{methodName} couldn't be called.");
             else StandIn.invokes.Add(new StandIn.Invocation { owner = this, method = methodName, time = Time.time + time, frame = Time.frameCount });
         }
-        public void CancelInvoke() => StandIn.invokes.RemoveAll(i => ReferenceEquals(i.owner, this));
-        public void CancelInvoke(string methodName) => StandIn.invokes.RemoveAll(i => ReferenceEquals(i.owner, this) && i.method == methodName);
-        public bool IsInvoking() => StandIn.invokes.Exists(i => ReferenceEquals(i.owner, this));
-        public bool IsInvoking(string methodName) => StandIn.invokes.Exists(i => ReferenceEquals(i.owner, this) && i.method == methodName);
     }
 }

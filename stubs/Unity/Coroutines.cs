@@ -35,20 +35,6 @@ namespace UnityEngine
         public virtual void Reset() { }
     }
 
-    public sealed class WaitUntil : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitUntil(Func<bool> predicate) => this.predicate = predicate;
-        public override bool keepWaiting => !predicate();
-    }
-
-    public sealed class WaitWhile : CustomYieldInstruction
-    {
-        readonly Func<bool> predicate;
-        public WaitWhile(Func<bool> predicate) => this.predicate = predicate;
-        public override bool keepWaiting => predicate();
-    }
-
     // Unscaled time: it runs on while Time.timeScale is 0.
     public class WaitForSecondsRealtime : CustomYieldInstruction
     {

@@ -8,9 +8,6 @@ namespace UnityEngine
         static string Text(object message) => message?.ToString() ?? "Null";
         public static void Log(object message) => StandIn.Output(Text(message));
         public static void Log(object message, Object context) => Log(message);
-        public static void LogFormat(string format, params object[] args) => Log(string.Format(format, args));
-        public static void LogWarning(object message) => StandIn.Output("Warning: " + Text(message));
-        public static void LogWarning(object message, Object context) => LogWarning(message);
         public static void LogError(object message)
         {
             StandIn.Errors.Add(Text(message));
@@ -18,7 +15,5 @@ namespace UnityEngine
         }
         public static void LogError(object message, Object context) => LogError(message);
         public static void LogException(Exception exception) => LogError(exception);
-        public static void Assert(bool condition) { if (!condition) LogError("Assertion failed"); }
-        public static void Assert(bool condition, object message) { if (!condition) LogError("Assertion failed: " + Text(message)); }
     }
 }

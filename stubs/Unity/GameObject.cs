@@ -71,7 +71,6 @@ namespace UnityEngine
             return default;
         }
         public Component GetComponent(Type type) => components.FirstOrDefault(type.IsInstanceOfType);
-        public bool TryGetComponent<T>(out T component) { component = GetComponent<T>(); return component != null; }
         public T[] GetComponents<T>() => components.OfType<T>().ToArray();
 
         IEnumerable<GameObject> Tree(bool includeInactive)
@@ -104,12 +103,7 @@ namespace UnityEngine
                 Debug.LogError($"SendMessage {methodName} has no receiver on {name}!");
         }
         public void SendMessage(string methodName, SendMessageOptions options) => SendMessage(methodName, null, options);
-        public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-        {
-            foreach (var g in Tree(true).ToArray()) g.SendMessage(methodName, value, g == this ? options : SendMessageOptions.DontRequireReceiver);
-        }
 
         public static GameObject Find(string name) => StandIn.Find<GameObject>(false).FirstOrDefault(g => g.name == name);
-        public static GameObject FindWithTag(string tag) => StandIn.Find<GameObject>(false).FirstOrDefault(g => g.CompareTag(tag));
     }
 }

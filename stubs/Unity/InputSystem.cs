@@ -42,8 +42,7 @@ namespace UnityEngine.InputSystem.Controls
 
     public class KeyControl : ButtonControl
     {
-        public Key keyCode { get; }
-        internal KeyControl(InputDevice device, Key key) : base(device, ControlName(key), DisplayName(key)) { keyCode = key; }
+        internal KeyControl(InputDevice device, Key key) : base(device, ControlName(key), DisplayName(key)) { }
 
         // Control names as in binding paths: "b", "space", "leftShift", "1", "f1".
         static string ControlName(Key k) { string n = k.ToString(); return n.StartsWith("Digit") ? n.Substring(5) : char.ToLowerInvariant(n[0]) + n.Substring(1); }
@@ -93,7 +92,6 @@ namespace UnityEngine.InputSystem
         public string name { get; }
         internal readonly List<InputControl> controls = new List<InputControl>();
         protected InputDevice(string name) { this.name = name; }
-        public ReadOnlyArray<InputControl> allControls => new ReadOnlyArray<InputControl>(controls.ToArray());
         protected T Add<T>(T control) where T : InputControl { controls.Add(control); return control; }
         internal InputControl Find(string controlName) => controls.Find(c => string.Equals(c.name, controlName, StringComparison.OrdinalIgnoreCase));
     }
@@ -114,25 +112,7 @@ namespace UnityEngine.InputSystem
         public static Keyboard current { get; } = new Keyboard();
         readonly Dictionary<Key, KeyControl> keys = new Dictionary<Key, KeyControl>();
         Keyboard() : base("Keyboard") { foreach (Key k in Enum.GetValues(typeof(Key))) if (k != Key.None) keys[k] = Add(new KeyControl(this, k)); }
-        public KeyControl this[Key key] => keys[key];
-        public KeyControl spaceKey => keys[Key.Space];
-        public KeyControl enterKey => keys[Key.Enter];
-        public KeyControl tabKey => keys[Key.Tab];
-        public KeyControl escapeKey => keys[Key.Escape];
-        public KeyControl backspaceKey => keys[Key.Backspace];
         public KeyControl leftShiftKey => keys[Key.LeftShift];
-        public KeyControl rightShiftKey => keys[Key.RightShift];
-        public KeyControl leftCtrlKey => keys[Key.LeftCtrl];
-        public KeyControl leftAltKey => keys[Key.LeftAlt];
-        public KeyControl upArrowKey => keys[Key.UpArrow];
-        public KeyControl downArrowKey => keys[Key.DownArrow];
-        public KeyControl leftArrowKey => keys[Key.LeftArrow];
-        public KeyControl rightArrowKey => keys[Key.RightArrow];
-        public KeyControl wKey => keys[Key.W];
-        public KeyControl aKey => keys[Key.A];
-        public KeyControl sKey => keys[Key.S];
-        public KeyControl dKey => keys[Key.D];
-        public KeyControl eKey => keys[Key.E];
     }
 
     public class Pointer : InputDevice
@@ -158,11 +138,7 @@ namespace UnityEngine.InputSystem
         }
     }
 
-    public struct InputControlScheme
-    {
-        public string name { get; }
-        public InputControlScheme(string name) { this.name = name; }
-    }
+    public struct InputControlScheme { }
 
     public struct InputBinding
     {
@@ -174,17 +150,14 @@ namespace UnityEngine.InputSystem
             overridePath = null; isComposite = isPartOfComposite = false;
         }
         public string effectivePath => string.IsNullOrEmpty(overridePath) ? path : overridePath;
-        public bool hasOverrides => overridePath != null;
         public override string ToString() => $"{action}:{effectivePath}";
         [Flags] public enum DisplayStringOptions { DontUseShortDisplayNames = 1, DontOmitDevice = 2, DontIncludeInteractions = 4, IgnoreBindingOverrides = 8 }
     }
 
     public enum InputActionType { Value, Button, PassThrough }
-    public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
 
-    // Fires started+performed when a bound control (or a composite) becomes actuated, performed again when
-    // the value of a non-Button action changes while actuated, and canceled when it returns to rest or the
-    // action is disabled while actuated. The strongest binding gives the value.
+    // Fires performed when a bound control (or a composite) becomes actuated, and again when the value
+    // of a non-Button action changes while actuated. The strongest binding gives the value.
     public class InputAction
     {
         internal readonly List<InputBinding> bindingList = new List<InputBinding>();
@@ -194,9 +167,8 @@ namespace UnityEngine.InputSystem
         public InputActionType type { get; }
         public bool enabled { get; private set; }
         public bool triggered { get; private set; }
-        public InputActionPhase phase => !enabled ? InputActionPhase.Disabled : actuated ? InputActionPhase.Performed : InputActionPhase.Waiting;
         public ReadOnlyArray<InputBinding> bindings => new ReadOnlyArray<InputBinding>(bindingList.ToArray());
-        public event Action<CallbackContext> started, performed, canceled;
+        public event Action<CallbackContext> performed;
 
         public InputAction(string name = null, InputActionType type = default, string binding = null, string interactions = null, string processors = null, string expectedControlType = null)
         {
@@ -217,17 +189,11 @@ namespace UnityEngine.InputSystem
         {
             if (!enabled) return;
             InputStandIn.enabledActions.Remove(this);
-            if (actuated) { actuated = false; canceled?.Invoke(new CallbackContext(this, InputActionPhase.Canceled)); }
+            actuated = false;
             enabled = false; triggered = false;
         }
 
         public TValue ReadValue<TValue>() where TValue : struct => enabled && Evaluate().value is TValue v ? v : default;
-        public object ReadValueAsObject() => enabled ? Evaluate().value : null;
-        public bool IsPressed() => enabled && Evaluate().magnitude >= 0.5f;
-        bool pressedThisFrame, releasedThisFrame;
-        public bool WasPressedThisFrame() => pressedThisFrame;
-        public bool WasReleasedThisFrame() => releasedThisFrame;
-        public bool WasPerformedThisFrame() => triggered;
         public override string ToString() => name;
 
         // One frame: compare the bound controls with the previous frame and raise the callbacks.
@@ -236,11 +202,8 @@ namespace UnityEngine.InputSystem
             var (value, magnitude) = Evaluate();
             bool now = magnitude > 0, was = actuated, changed = !Equals(value, lastValue);
             actuated = now; lastValue = value;
-            pressedThisFrame = now && !was; releasedThisFrame = was && !now;
             triggered = now && (!was || (changed && type != InputActionType.Button));
-            if (now && !was) started?.Invoke(new CallbackContext(this, InputActionPhase.Started));
-            if (triggered) performed?.Invoke(new CallbackContext(this, InputActionPhase.Performed));
-            if (was && !now) canceled?.Invoke(new CallbackContext(this, InputActionPhase.Canceled));
+            if (triggered) performed?.Invoke(new CallbackContext(this));
         }
 
         // Value of the strongest binding: a button gives a float, a Vector2 control or a 2D vector composite
@@ -283,14 +246,7 @@ namespace UnityEngine.InputSystem
         public struct CallbackContext
         {
             public InputAction action { get; }
-            public InputActionPhase phase { get; }
-            internal CallbackContext(InputAction action, InputActionPhase phase) { this.action = action; this.phase = phase; }
-            public bool started => phase == InputActionPhase.Started;
-            public bool performed => phase == InputActionPhase.Performed;
-            public bool canceled => phase == InputActionPhase.Canceled;
-            public TValue ReadValue<TValue>() where TValue : struct => action.ReadValue<TValue>();
-            public object ReadValueAsObject() => action.ReadValueAsObject();
-            public bool ReadValueAsButton() => action.IsPressed();
+            internal CallbackContext(InputAction action) { this.action = action; }
         }
     }
 
@@ -407,13 +363,6 @@ namespace UnityEngine.InputSystem
             action.bindingList[bindingIndex] = b;
         }
 
-        public static void RemoveBindingOverride(this InputAction action, int bindingIndex) => action.ApplyBindingOverride(bindingIndex, null);
-
-        public static void RemoveAllBindingOverrides(this InputAction action)
-        {
-            for (int i = 0; i < action.bindingList.Count; i++) action.RemoveBindingOverride(i);
-        }
-
         public static RebindingOperation PerformInteractiveRebinding(this InputAction action, int bindingIndex = -1)
             => new RebindingOperation(action, bindingIndex);
 
@@ -422,13 +371,9 @@ namespace UnityEngine.InputSystem
         public sealed class RebindingOperation : IDisposable
         {
             readonly List<string> excluded = new List<string>();
-            Action<RebindingOperation> onComplete, onCancel;
+            Action<RebindingOperation> onComplete;
             int bindingIndex;
             public InputAction action { get; }
-            public InputControl selectedControl { get; private set; }
-            public bool started { get; private set; }
-            public bool completed { get; private set; }
-            public bool canceled { get; private set; }
 
             internal RebindingOperation(InputAction action, int bindingIndex) { this.action = action; this.bindingIndex = bindingIndex; }
 
@@ -437,10 +382,8 @@ namespace UnityEngine.InputSystem
             // A match completes at once: there are never two candidate controls to wait for here.
             public RebindingOperation OnMatchWaitForAnother(float seconds) => this;
             public RebindingOperation OnComplete(Action<RebindingOperation> callback) { onComplete = callback; return this; }
-            public RebindingOperation OnCancel(Action<RebindingOperation> callback) { onCancel = callback; return this; }
 
-            public RebindingOperation Start() { started = true; completed = canceled = false; InputStandIn.rebinding = this; return this; }
-            public void Cancel() { if (InputStandIn.rebinding != this) return; Stop(); canceled = true; onCancel?.Invoke(this); }
+            public RebindingOperation Start() { InputStandIn.rebinding = this; return this; }
             public void Dispose() => Stop();
             void Stop() { if (InputStandIn.rebinding == this) InputStandIn.rebinding = null; }
 
@@ -449,7 +392,6 @@ namespace UnityEngine.InputSystem
             internal void Complete(InputControl control)
             {
                 Stop();
-                selectedControl = control; completed = true;
                 action.ApplyBindingOverride(Math.Max(bindingIndex, 0), control.path);
                 onComplete?.Invoke(this);
             }

@@ -30,8 +30,6 @@ namespace UnityEngine
 
         // Destroy happens at the end of the frame (or t seconds later); OnDisable/OnDestroy are called then.
         public static void Destroy(Object obj, float t = 0) { if (!(obj is null)) StandIn.QueueDestroy(obj, t); }
-        public static void DestroyImmediate(Object obj) { if (!(obj is null)) StandIn.DestroyImmediate(obj); }
-        public static void DontDestroyOnLoad(Object target) { }
 
         public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, true, null, null);
         public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, false, null, null);
@@ -46,7 +44,6 @@ namespace UnityEngine
         public static T FindObjectOfType<T>() where T : Object => StandIn.Find<T>(false).FirstOrDefault();
         public static T FindObjectOfType<T>(bool includeInactive) where T : Object => StandIn.Find<T>(includeInactive).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => StandIn.Find<T>(false).ToArray();
-        public static T[] FindObjectsOfType<T>(bool includeInactive) where T : Object => StandIn.Find<T>(includeInactive).ToArray();
     }
 
     public class ScriptableObject : Object

@@ -69,17 +69,14 @@ namespace UnityEngine
         public Vector2 velocity { get; set; }
         public float drag { get; set; }
         public float mass { get; set; } = 1;
-        public float gravityScale { get; set; } = 1; // kept, not applied: the stand-in has no gravity
         public bool isKinematic { get; set; }
         [NonSerialized] Vector2 force;
-        [NonSerialized] Vector2? moveTo;
 
         public Vector2 position
         {
             get => transform.position;
             set => transform.position = new Vector3(value.x, value.y, transform.position.z);
         }
-        public void MovePosition(Vector2 position) => moveTo = position;
         public void AddForce(Vector2 force, ForceMode2D mode = ForceMode2D.Force)
         {
             if (mode == ForceMode2D.Impulse) velocity += force / mass;
@@ -88,7 +85,6 @@ namespace UnityEngine
 
         internal void Step(float dt)
         {
-            if (moveTo.HasValue) { position = moveTo.Value; moveTo = null; }
             if (isKinematic) { force = Vector2.zero; return; }
             velocity = (velocity + force / mass * dt) * (1 / (1 + drag * dt));
             force = Vector2.zero;
@@ -107,16 +103,6 @@ namespace UnityEngine
             => StandIn.colliders.Where(c => c.Queryable(layerMask) && hit(c)).OrderBy(c => c.transform.position.z).ToArray();
 
         public static Collider2D[] OverlapPointAll(Vector2 point, int layerMask = DefaultRaycastLayers) => Query(layerMask, c => c.OverlapPoint(point));
-        public static Collider2D OverlapPoint(Vector2 point, int layerMask = DefaultRaycastLayers) => OverlapPointAll(point, layerMask).FirstOrDefault();
-        public static Collider2D[] OverlapBoxAll(Vector2 point, Vector2 size, float angle, int layerMask = DefaultRaycastLayers)
-            => Query(layerMask, c => c.OverlapsBox(point - size / 2, point + size / 2));
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-            => Query(layerMask, c =>
-            {
-                Vector2 ce = c.Center, e = c.Extents;
-                var nearest = new Vector2(Math.Clamp(point.x, ce.x - e.x, ce.x + e.x), Math.Clamp(point.y, ce.y - e.y, ce.y + e.y));
-                return (nearest - point).magnitude <= radius;
-            });
 
         internal static void Step(float dt)
         {

@@ -50,13 +50,7 @@ namespace UnityEngine
         internal static void Reset() => data = null;
 
         public static bool HasKey(string key) => Data.ContainsKey(key);
-        public static void DeleteKey(string key) => Data.Remove(key);
-        public static void DeleteAll() => Data.Clear();
         public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out var v) && v is int i ? i : defaultValue;
-        public static float GetFloat(string key, float defaultValue = 0) => Data.TryGetValue(key, out var v) && v is float f ? f : defaultValue;
-        public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out var v) && v is string s ? s : defaultValue;
         public static void SetInt(string key, int value) => Data[key] = value;
-        public static void SetFloat(string key, float value) => Data[key] = value;
-        public static void SetString(string key, string value) => Data[key] = value;
     }
 }

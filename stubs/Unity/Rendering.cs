@@ -13,14 +13,13 @@ namespace UnityEngine
     // A blank placeholder asset: only its size matters (rect in pixels, pivot in pixels).
     public class Sprite : Object
     {
-        public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; }
         public Bounds bounds => new Bounds((rect.size / 2 - pivot) / pixelsPerUnit, rect.size / pixelsPerUnit);
 
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100)
-            => new Sprite { texture = texture, rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
+            => new Sprite { rect = rect, pivot = new Vector2(pivot.x * rect.width, pivot.y * rect.height), pixelsPerUnit = pixelsPerUnit };
 
         // Stand-in factory: a named blank sprite of the given size in world units, pivot at its centre.
         public static Sprite Create(string name, float width = 1, float height = 1)
@@ -50,12 +49,10 @@ namespace UnityEngine
         [SerializeField] int m_SortingLayerID, m_SortingOrder;
         [SerializeField] Material m_Material;
         public bool enabled { get => m_Enabled; set => m_Enabled = value; }
-        public bool isVisible => enabled && gameObject.activeInHierarchy;
         public int sortingLayerID { get => m_SortingLayerID; set => m_SortingLayerID = value; }
         public string sortingLayerName { get => SortingLayer.IDToName(m_SortingLayerID); set => m_SortingLayerID = SortingLayer.NameToID(value); }
         public int sortingOrder { get => m_SortingOrder; set => m_SortingOrder = value; }
         public Material material { get => m_Material; set => m_Material = value; }
-        public Material sharedMaterial { get => m_Material; set => m_Material = value; }
         public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
     }
 
@@ -95,9 +92,6 @@ namespace UnityEngine
     {
         static readonly List<(string name, int id)> list = new List<(string, int)> { ("Background", 1), ("Default", 0), ("Foreground", 2), ("UI", 3) };
         public int id { get; private set; }
-        public string name => IDToName(id);
-        public int value => GetLayerValueFromID(id);
-        public static SortingLayer[] layers => list.ConvertAll(l => new SortingLayer { id = l.id }).ToArray();
         public static int GetLayerValueFromID(int id) => list.FindIndex(l => l.id == id);
         public static int GetLayerValueFromName(string name) => list.FindIndex(l => l.name == name);
         public static int NameToID(string name) { int i = GetLayerValueFromName(name); return i < 0 ? 0 : list[i].id; }
@@ -143,7 +137,6 @@ namespace UnityEngine
     {
         public static string lastLabel { get; private set; }
         public static void Label(Rect position, string text, GUIStyle style) => lastLabel = text;
-        public static void Label(Rect position, string text) => lastLabel = text;
     }
 }
 
@@ -163,6 +156,5 @@ namespace UnityEngine.Experimental.Rendering.Universal
     public class Light2D : Behaviour
     {
         public Color color = Color.white;
-        public float intensity = 1;
     }
 }

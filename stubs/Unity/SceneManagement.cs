@@ -2,15 +2,8 @@
 // and the uGUI/EventSystems namespaces, which the scripts import but whose types they do not use.
 namespace UnityEngine.SceneManagement
 {
-    public struct Scene
-    {
-        public string name { get; internal set; }
-        public int buildIndex { get; internal set; }
-    }
-
     public static class SceneManager
     {
-        public static Scene GetActiveScene() => new Scene { name = "Main", buildIndex = 0 };
         public static void LoadScene(int sceneBuildIndex) => StandIn.LoadScene?.Invoke(sceneBuildIndex.ToString());
         public static void LoadScene(string sceneName) => StandIn.LoadScene?.Invoke(sceneName);
     }

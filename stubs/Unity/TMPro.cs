@@ -9,9 +9,8 @@ namespace TMPro
 
     public struct TMP_LinkInfo
     {
-        internal string id, linkText;
+        internal string id;
         public string GetLinkID() => id;
-        public string GetLinkText() => linkText;
     }
 
     public class TMP_TextInfo
@@ -58,7 +57,7 @@ namespace TMPro
         {
             var found = new List<TMP_LinkInfo>();
             foreach (Match m in links.Matches(m_text ?? ""))
-                found.Add(new TMP_LinkInfo { id = m.Groups[1].Value, linkText = TextOutput.Strip(m.Groups[2].Value) });
+                found.Add(new TMP_LinkInfo { id = m.Groups[1].Value });
             info = new TMP_TextInfo { linkInfo = found.ToArray(), linkCount = found.Count };
             dirty = false;
         }

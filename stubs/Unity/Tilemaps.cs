@@ -7,11 +7,8 @@ namespace UnityEngine
     {
         public Vector3Int position, size;
         public BoundsInt(Vector3Int position, Vector3Int size) { this.position = position; this.size = size; }
-        public Vector3Int min => position;
-        public Vector3Int max => position + size;
         public int xMin => position.x; public int yMin => position.y; public int zMin => position.z;
         public int xMax => position.x + size.x; public int yMax => position.y + size.y; public int zMax => position.z + size.z;
-        public bool Contains(Vector3Int p) => p.x >= xMin && p.x < xMax && p.y >= yMin && p.y < yMax && p.z >= zMin && p.z < zMax;
         public IEnumerable<Vector3Int> allPositionsWithin
         {
             get
@@ -77,16 +74,12 @@ namespace UnityEngine.Tilemaps
     public class Tilemap : Behaviour
     {
         readonly Dictionary<Vector3Int, TileBase> tiles = new Dictionary<Vector3Int, TileBase>();
-        public Vector3 tileAnchor = new Vector3(0.5f, 0.5f, 0);
 
         public Vector3 cellSize { get { var g = GetComponentInParent<Grid>(); return g != null ? g.cellSize : new Vector3(1, 1, 0); } }
-        public Grid layoutGrid => GetComponentInParent<Grid>();
 
         public void SetTile(Vector3Int position, TileBase tile) { if (tile == null) tiles.Remove(position); else tiles[position] = tile; }
         public TileBase GetTile(Vector3Int position) => tiles.TryGetValue(position, out var t) ? t : null;
         public T GetTile<T>(Vector3Int position) where T : TileBase => GetTile(position) as T;
-        public bool HasTile(Vector3Int position) => tiles.ContainsKey(position);
-        public void ClearAllTiles() => tiles.Clear();
 
         public TileData GetTileData(Vector3Int position)
         {
@@ -94,8 +87,6 @@ namespace UnityEngine.Tilemaps
             GetTile(position)?.GetTileData(position, new ITilemap(this), ref data);
             return data;
         }
-        public Sprite GetSprite(Vector3Int position) => GetTileData(position).sprite;
-        public Tile.ColliderType GetColliderType(Vector3Int position) => GetTileData(position).colliderType;
 
         // The smallest box around the cells that hold a tile.
         public BoundsInt cellBounds
@@ -114,11 +105,5 @@ namespace UnityEngine.Tilemaps
         }
 
         public Vector3 CellToWorld(Vector3Int cell) => transform.position + Vector3.Scale(cell, cellSize);
-        public Vector3 GetCellCenterWorld(Vector3Int cell) => CellToWorld(cell) + Vector3.Scale(tileAnchor, cellSize);
-        public Vector3Int WorldToCell(Vector3 world)
-        {
-            Vector3 local = world - transform.position, s = cellSize;
-            return new Vector3Int(Mathf.FloorToInt(local.x / s.x), Mathf.FloorToInt(local.y / s.y), s.z == 0 ? 0 : Mathf.FloorToInt(local.z / s.z));
-        }
     }
 }

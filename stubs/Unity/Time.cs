@@ -10,7 +10,6 @@ namespace UnityEngine
         public static float realtimeSinceStartup => unscaledTime;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance(float dt)
         {
@@ -26,7 +25,6 @@ namespace UnityEngine
             time = deltaTime = unscaledTime = unscaledDeltaTime = 0;
             frameCount = 0;
             timeScale = 1;
-            fixedDeltaTime = 0.02f;
         }
     }
 }

@@ -24,14 +24,9 @@ namespace UnityEngine
             get => m_Parent == null ? localRotation : m_Parent.rotation * localRotation;
             set => localRotation = m_Parent == null ? value : Quaternion.Inverse(m_Parent.rotation) * value;
         }
-        public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
-        public Vector3 localEulerAngles { get => localRotation.eulerAngles; set => localRotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => m_Parent == null ? localScale : Vector3.Scale(m_Parent.lossyScale, localScale);
 
         static Vector3 Divide(Vector3 v, Vector3 s) => new Vector3(s.x == 0 ? 0 : v.x / s.x, s.y == 0 ? 0 : v.y / s.y, s.z == 0 ? 0 : v.z / s.z);
-
-        public void Translate(Vector3 translation) => position += translation;
-        public void Translate(float x, float y, float z) => Translate(new Vector3(x, y, z));
 
         public Transform parent { get => m_Parent; set => SetParent(value, true); }
         public void SetParent(Transform parent) => SetParent(parent, true);
@@ -55,11 +50,7 @@ namespace UnityEngine
         }
 
         public Transform root { get { var t = this; while (t.m_Parent != null) t = t.m_Parent; return t; } }
-        public int childCount => children.Count;
         public Transform GetChild(int index) => children[index];
-        public int GetSiblingIndex() => m_Parent == null ? 0 : m_Parent.children.IndexOf(this);
-        public void SetAsLastSibling() { if (m_Parent != null) { m_Parent.children.Remove(this); m_Parent.children.Add(this); } }
-        public bool IsChildOf(Transform parent) { for (var t = this; t != null; t = t.m_Parent) if (t == parent) return true; return false; }
 
         // A name or a path of names ("a/b") below this transform.
         public Transform Find(string n)
