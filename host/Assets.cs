@@ -21,7 +21,7 @@ namespace Host
         public static Beer Grog;
         public static Keg GrogKeg;                                        // 84
         public static Food Porridge, Ale;
-        public static Recipe MaltRecipe, WortRecipe, PorridgeRecipe, KegRecipe; // ids 25, 26, 74, 27
+        public static Recipe MaltRecipe, WortRecipe, PorridgeRecipe, KegRecipe, WaterRecipe; // ids 25, 26, 74, 27, 28
         public static Crop BarleyCrop, HopCrop;
         public static Quest ServeQuest, PorridgeQuest, StockQuest, MaltQuest, BrewQuest, UnlockQuest, RepQuest, HarvestQuest, GuestQuest; // 9, 11, 7, 10, 12..16
         public static Talent Brewing, Farming, Haggling;
@@ -149,8 +149,9 @@ namespace Host
             KegRecipe = R(27, "Grog keg", new[] { A(Wort, 1), A(Hops, 1), A(Yeast, 1) }, 5, T(1, 0, 0), new[] { A(GrogKeg, 1) }, new SkillPoints(0, 20, 0), true);
             PorridgeRecipe = R(74, "Porridge", new[] { A(Oats, 1), A(WaterBucket, 1) }, 5, T(0, 0, 30), new[] { A(Porridge, 2) }, new SkillPoints(10, 0, 0));
             PorridgeRecipe.modiferTypes = new[] { IngredientType.Fruit, IngredientType.Honey };
+            WaterRecipe = R(28, "Cup of water", new[] { A(WaterBucket, 1) }, 0, T(0, 0, 10), new[] { A(Water, 4) }, new SkillPoints(0, 0, 0));
             RecipeDatabase = Asset<RecipeDatabase>("RecipeDatabase");
-            RecipeDatabase.recipes = new[] { MaltRecipe, WortRecipe, KegRecipe, PorridgeRecipe };
+            RecipeDatabase.recipes = new[] { MaltRecipe, WortRecipe, KegRecipe, PorridgeRecipe, WaterRecipe };
             RecipeDatabase.nextID = 75;
 
             BarleyCrop = C(1, "Barley crop", Barley, T(2, 0, 0));

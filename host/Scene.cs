@@ -1142,7 +1142,7 @@ namespace Host
             Add<CatBed>(catBed).sitLocation = Child(catBed, "Sit location", 0.25f, 0.3f);
             var pot = PlaceablePrefab(Assets.CookingPot);
             var crafter = Add<Crafter>(pot);
-            Set(crafter, "recipies", new[] { Assets.MaltRecipe, Assets.WortRecipe, Assets.KegRecipe, Assets.PorridgeRecipe });
+            Set(crafter, "recipies", new[] { Assets.MaltRecipe, Assets.WortRecipe, Assets.KegRecipe, Assets.PorridgeRecipe, Assets.WaterRecipe });
             Set(crafter, "openSound", OpenSound.Metal);
             var progress = Child(Prefabs, "Progress");         // a progress circle: one sprite per step, the last for done
             var circle = Add<ProgressCircle>(progress);

@@ -221,7 +221,7 @@ public class TavernManager : MonoBehaviour
     }
 
     /// <summary>
-    /// A tavern table joins the list once Messy and leaves it when Perfect again; tables a worker
+    /// A tavern table joins the list once Messy and leaves it when no longer Messy; tables a worker
     /// could not reach wait in blockedTables until the next retry.
     /// </summary>
     void UpdateTablesNeedingClean()
@@ -232,7 +232,7 @@ public class TavernManager : MonoBehaviour
             blockedTables.Clear();
         }
 
-        tableNeedsClean.RemoveAll(t => t == null || t.TableDirtLevel == TableDirtLevel.Perfect);
+        tableNeedsClean.RemoveAll(t => t == null || t.TableDirtLevel < TableDirtLevel.Messy);
 
         foreach (var placeable in CommonReferences.instance.currentPlaceables)
         {

@@ -99,7 +99,7 @@ public class CustomerTests
     }
 
     [Fact]
-    public void AnEmptyBarIsAskedForWaterWhichIsNotInStockAndWaitingTooLongCostsReputation()
+    public void AnEmptyBarIsAskedForWaterWhichWaitsCostingReputationUntilThePlayerMakesSome()
     {
         StartQuietRoad();
         foreach (Slot slot in Host.Scene.BarContainer.slots) slot.Stack = 0;
@@ -120,6 +120,26 @@ public class CustomerTests
         Assert.Equal(0, customer.ReputationGain);
         Play.Wait(customer.maxWait + 1);
         Assert.True(customer.ReputationGain < 0);
+
+        // the player makes cups of water at the pot, puts them on the bar and serves
+        Host.Scene.Player.transform.position = Host.Scene.CrafterPosition + new Vector3(0.25f, -0.75f);
+        PlayerInventory.instance.AddItemInstanceInventory(Host.Assets.WaterBucket.CreateItemInstance());
+        Play.Input($"move {Host.Scene.CrafterPosition.x} {Host.Scene.CrafterPosition.y}", "rclick");
+        Click(CraftingUI.instance.transform.Find("Content/Recipe 4").position);
+        Play.Wait(11);
+        Click(Host.Scene.CrafterPosition);
+        Play.Wait(1);
+        Assert.Equal(4, PlayerInventory.instance.ItemCount(Host.Assets.Water));
+        int cups = Array.FindIndex(ActionBarInventory.instance.slots, s => s.ContainsItem(Host.Assets.Water));
+        Click(Host.Scene.BarContainer.transform.position);
+        UnityEngine.InputSystem.InputStandIn.PressKey("leftShift");
+        Click(Host.Scene.ActionBar.GetComponentsInChildren<SlotActionBarUI>()[cups].transform.position);
+        UnityEngine.InputSystem.InputStandIn.ReleaseKey("leftShift");
+        Click(Host.Scene.BarContainer.transform.Find("Content/Slot 1").position);
+        Click(customer.transform.position);
+        Assert.Equal(CustomerState.HeadingToSeat, customer.customerState);
+        Assert.Equal(money + 100, Money.instance.balance.ToCopper());
+        Assert.Equal(3, Host.Scene.BarContainer.slots[0].Stack);
     }
 
     [Fact]

@@ -59,7 +59,7 @@ public class StaffTests
         Hire("Hire floor worker");
         Assert.Equal(0, Money.instance.balance.ToCopper());
         Play.Wait(10);
-        Assert.Equal(0, table.Dirtiness);
+        Assert.Equal(TableDirtLevel.Clean, table.TableDirtLevel);
         var worker = Object.FindObjectOfType<TavernFloorWorker>();
         Assert.Equal(TavernFloorWorkerState.Waiting, worker.CurrentState);
 
@@ -69,6 +69,30 @@ public class StaffTests
         for (int i = 0; i < 600 && worker != null; i++) Host.Program.Frames(1);
         Assert.True(worker == null);
         Assert.Equal("Hire", HireText("Hire floor worker"));
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void FloorWorkerLeavesATableWithAGuestEatingOnceItIsNoLongerMessy()
+    {
+        CustomerTests.StartQuietRoad();
+        Play.Input("key o");
+        Customer guest = CustomerTests.NextGuest();
+        CustomerTests.Click(guest.transform.position);
+        CustomerTests.Until(() => guest.customerState == CustomerState.EatingAtTable, 10);
+        Table eating = guest.GetComponent<NPC>().seat.table, other = Host.Scene.Tables.First(t => t != eating);
+        eating.AddDirtiness(500);
+        Hire("Hire floor worker");
+        var worker = Object.FindObjectOfType<TavernFloorWorker>();
+        CustomerTests.Until(() => worker.CurrentState == TavernFloorWorkerState.CleaningTable, 10);
+        Play.Wait(5);
+        Assert.Equal(TableDirtLevel.Clean, eating.TableDirtLevel);
+        Assert.Equal(TavernFloorWorkerState.Waiting, worker.CurrentState);
+
+        other.AddDirtiness(900);
+        Play.Wait(10);
+        Assert.Equal(TableDirtLevel.Clean, other.TableDirtLevel);
+        Assert.Equal(CustomerState.EatingAtTable, guest.customerState);
         Assert.Empty(StandIn.Errors);
     }
 }
