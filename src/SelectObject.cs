@@ -1,9 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Right click selects the top ISelectable under the mouse that accepts it (in draw order). The
-/// selection stays until Deselect, so selecting a slot inside an open window keeps that window's
-/// owner working.
+/// Right click selects the top ISelectable under the mouse that accepts it (in draw order). Trying
+/// another object, or selecting nothing, deselects the previous selection first; a slot's right
+/// click acts inside its window and keeps that window's owner selected.
 /// </summary>
 public class SelectObject : MonoBehaviour
 {
@@ -36,11 +36,16 @@ public class SelectObject : MonoBehaviour
     /// </summary>
     public bool SelectAtMouse()
     {
-        MonoBehaviour[] selectables = Utils.GetMonosAtMouse<ISelectable>();
-        if (selectables == null) return false;
+        MonoBehaviour[] selectables = Utils.GetMonosAtMouse<ISelectable>() ?? new MonoBehaviour[0];
 
         foreach (MonoBehaviour mono in selectables)
         {
+            if (mono is SlotUI)
+            {
+                if (((ISelectable)mono).Select()) return true;
+                continue;
+            }
+            if (!ReferenceEquals(mono, selected)) Deselect();
             if (((ISelectable)mono).Select())
             {
                 selected = (ISelectable)mono;
@@ -49,6 +54,7 @@ public class SelectObject : MonoBehaviour
             }
         }
 
+        Deselect();
         return false;
     }
 

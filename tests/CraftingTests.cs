@@ -48,6 +48,10 @@ public class CraftingTests
         Play.Wait(1);
         Assert.False(crafter.outputReady);
         Assert.Equal(3, Count(Host.Assets.EmptyBucket));                // the water's bucket comes back
+        Click(Host.Scene.CrafterPosition, "rclick");                     // a look at the pot; a right click on the floor closes it
+        Assert.True(CraftingUI.instance.Open);
+        Click(Host.Scene.CrafterPosition + Vector3.down, "rclick");
+        Assert.False(CraftingUI.instance.Open);
         Click(Host.Scene.BedPosition);                                   // the night passes
         Assert.True(crafter.outputReady);
 
