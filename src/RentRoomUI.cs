@@ -88,8 +88,14 @@ public class RentRoomUI : UISoloWindow
         if (roomRequest == null || selectedRoom == null) return;
 
         Customer customer = roomRequest.customer;
-        Money.instance.balance.AddPrice(roomRequest.offer);
-        Money.instance.SpawnMoneyText(roomRequest.offer, customer.transform.position + Vector3.up);
+        Price offer = roomRequest.offer;
+        // The rent is taken once the guest has a path to the room; a blocked guest leaves unpaid.
+        customer.GetComponent<NPC>().FindPath(selectedRoom.room.customerEnterLocation.position, (path, found) =>
+        {
+            if (!found) return;
+            Money.instance.balance.AddPrice(offer);
+            Money.instance.SpawnMoneyText(offer, customer.transform.position + Vector3.up);
+        });
 
         customer.rentedRoom = selectedRoom.room;
         customer.stateMachine.SetTrigger("RentRoom");

@@ -64,7 +64,7 @@ public class RoomTests
         Assert.Equal(400 + 4 * comfort, leaving.ReputationGain);
         Play.Wait(0.5f);
         Assert.Equal(CustomerState.Leaving, leaving.customerState);
-        Assert.True(Reputation() >= 400);
+        Assert.Equal(400 + 4 * comfort + 3 + 4, Reputation());   // + tavern comfort 30 / 10, three kinds on the bar * 1.5; no floor multiplier
         Assert.True(room.Vacant && door.Open && !door.locked);
         Assert.False(Host.Scene.RoomBed.BedMade);
         Assert.True(room.dirtiness > 0);
@@ -114,15 +114,17 @@ public class RoomTests
     }
 
     [Fact]
-    public void BlockedPathSendsTheGuestAway()
+    public void BlockedPathSendsTheGuestAwayUnpaid()
     {
         Play.Start(tutorials: false);
         Host.Scene.Place<Table>(Host.Assets.Table, Host.Scene.RoomDoorPosition);
         Customer guest = RoomGuest();
         var log = new List<string>();
         StandIn.Output = log.Add;
+        int money = Money.instance.balance.ToCopper();
         Rent(guest);
         Assert.Contains(log, l => l.Contains("Path is blocked"));
+        Assert.Equal(money, Money.instance.balance.ToCopper());
         Assert.True(Host.Scene.Room.Vacant);
         Assert.Equal(CustomerState.Leaving, guest.customerState);
         Assert.Empty(StandIn.Errors);

@@ -22,7 +22,8 @@ namespace UnityEngine
             public readonly List<(Type component, string field, float frameTime, int[] values)> keys = new List<(Type, string, float, int[])>();
         }
 
-        // from == null: from any state. A trigger transition consumes its trigger (and may re-enter the
+        // from == null: from any state; from == Entry: taken instead of the default state when the animator
+        // starts with its trigger set. A trigger transition consumes its trigger (and may re-enter the
         // current state); a condition transition from any state never re-enters the current one.
         public class Transition
         {
@@ -30,6 +31,7 @@ namespace UnityEngine
             public Func<Animator, bool> condition;
         }
 
+        public const string Entry = "Entry";
         public string defaultState;
         public readonly List<State> states = new List<State>();
         public readonly List<Transition> transitions = new List<Transition>();
@@ -137,7 +139,8 @@ namespace UnityEngine
             if (built == null) return;
             if (current == null || play != null)
             {
-                var target = play ?? built.defaultState;
+                var entry = current == null ? built.transitions.Find(t => t.from == AnimatorController.Entry && triggers.Remove(t.trigger)) : null;
+                var target = play ?? entry?.to ?? built.defaultState;
                 play = null;
                 Switch(target);
                 return;
