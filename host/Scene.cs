@@ -1308,7 +1308,7 @@ namespace Host
             Add<DemoObject>(Go("Demo banner", new Vector3(-1, -5), world));
 
             // content locks, each lifted by a reputation milestone
-            var locks = new[] { (ContentLockID.CraftingRoom, Assets.RepRandomOrders), (ContentLockID.Farming, Assets.RepTrends), (ContentLockID.RentingRooms, Assets.RepStaff),
+            var locks = new[] { (ContentLockID.CraftingRoom, Assets.RepRandomOrders), (ContentLockID.Farming, Assets.RepTrends), (ContentLockID.RentingRooms, Assets.RepRooms),
                 (ContentLockID.RentedRoom2, Assets.RepTrends), (ContentLockID.RentedRoom3, Assets.RepXPUpgrades) };
             for (int i = 0; i < locks.Length; i++)
             {
@@ -1321,6 +1321,7 @@ namespace Host
                 Set(repLock, "unlockText", Text(go, "Unlock text", 0, 0.5f));
                 Locks[locks[i].Item1] = contentLock;
             }
+            Room.contentLock = Locks[ContentLockID.RentingRooms];
         }
     }
 }

@@ -27,15 +27,14 @@ public class ReputationTests
         Assert.Equal(new[] { 2 }, milestones);
         Assert.Equal((2, 0), (TavernReputation.instance.Milestone, TavernReputation.instance.ReputationExp));
         Assert.Equal(new[] { Assets.RepRandomOrders, Assets.RepStaff }, rewards);
-        Assert.True(Scene.Locks[ContentLockID.RentingRooms].unlocked);
         Assert.True(Scene.Locks[ContentLockID.CraftingRoom].unlocked);
-        Assert.False(Scene.Locks[ContentLockID.Farming].unlocked);
-        Assert.True(Scene.Locks[ContentLockID.RentingRooms] == null);
-        Assert.False(Scene.Locks[ContentLockID.Farming] == null);
+        Assert.False(Scene.Locks[ContentLockID.RentingRooms].unlocked);
+        Assert.True(Scene.Locks[ContentLockID.CraftingRoom] == null);
+        Assert.False(Scene.Locks[ContentLockID.RentingRooms] == null);
 
         var save = new SaveData();
         save.SaveGame();
-        Assert.Equal(new[] { ContentLockID.CraftingRoom, ContentLockID.RentingRooms }, StandIn.Get<ContentLockID[]>(save, "unlockedContent"));
+        Assert.Equal(new[] { ContentLockID.CraftingRoom }, StandIn.Get<ContentLockID[]>(save, "unlockedContent"));
 
         // the unlock quest completes and its linked milestone quest is met at once
         Assert.False(unlockQuest.active);

@@ -34,12 +34,42 @@ public class RoomTests
         Click(RentRoomUI.instance.transform.Find("Content/Rent").position);
     }
 
-    static int Reputation() => new[] { 0, 100, 350, 850 }[TavernReputation.instance.Milestone] + TavernReputation.instance.ReputationExp;
+    /// <summary>Starts with the rooms milestone (3) reached, which lifts the room's lock.</summary>
+    static void StartWithRooms()
+    {
+        Play.Start(tutorials: false);
+        TavernReputation.instance.ChangeReputation(850);
+        Host.Program.Frames(1);
+    }
+
+    /// <summary>Reputation gained since the rooms milestone.</summary>
+    static int Reputation() => new[] { 0, 100, 350, 850 }[TavernReputation.instance.Milestone] + TavernReputation.instance.ReputationExp - 850;
+
+    [Fact]
+    public void TheRoomIsLockedUntilTheRoomsMilestone()
+    {
+        Play.Start(tutorials: false);
+        var log = new List<string>();
+        StandIn.Output = log.Add;
+        RentRoomUI.instance.OpenForRequest(new RoomRequest(null, new Price(0, 40, 0), 0));
+        var highlight = Object.FindObjectOfType<RentedRoomHighlightUI>();
+        Click(highlight.transform.position);
+        Assert.False(highlight.Selected);
+        Assert.Contains(log, l => l.Contains("Room unavailable"));
+
+        TavernReputation.instance.ChangeReputation(849);
+        Host.Program.Frames(1);
+        Assert.Empty(RentingRoomsManager.instance.GetAllAvailableRooms());
+        TavernReputation.instance.ChangeReputation(1);
+        Host.Program.Frames(1);
+        Assert.Single(RentingRoomsManager.instance.GetAllAvailableRooms());
+        Assert.Empty(StandIn.Errors);
+    }
 
     [Fact]
     public void GuestPaysSpendsTheNightAndLeavesInTheMorning()
     {
-        Play.Start(tutorials: false);
+        StartWithRooms();
         RentedRoom room = Host.Scene.Room;
         Door door = Host.Scene.RoomDoor;
         Customer guest = RoomGuest();
@@ -74,7 +104,7 @@ public class RoomTests
     [Fact]
     public void DoorsInstantLeaveDirtAndAnInvalidRoom()
     {
-        Play.Start(tutorials: false);
+        StartWithRooms();
         RentedRoom room = Host.Scene.Room;
         Door door = Host.Scene.RoomDoor;
         Click(Host.Scene.RoomDoorPosition);
@@ -116,7 +146,7 @@ public class RoomTests
     [Fact]
     public void BlockedPathSendsTheGuestAwayUnpaid()
     {
-        Play.Start(tutorials: false);
+        StartWithRooms();
         Host.Scene.Place<Table>(Host.Assets.Table, Host.Scene.RoomDoorPosition);
         Customer guest = RoomGuest();
         var log = new List<string>();

@@ -32,6 +32,8 @@ public class StaffTests
         for (int i = 0; i < 1000 && guest == null; i++)
         {
             Host.Program.Frames(1);
+            foreach (var c in Object.FindObjectsOfType<Customer>())
+                if (c.customerState == CustomerState.HeadingToBar) c.preference = CustomerPreference.Drink;
             guest = Object.FindObjectsOfType<Customer>().FirstOrDefault(c => c.CurrentRequest is ItemRequest r && r.itemInstance is BeerInstance);
         }
         int money = Money.instance.balance.ToCopper();
