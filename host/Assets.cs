@@ -204,6 +204,7 @@ namespace Host
             StockQuest.linkedQuests = new[] { MaltQuest };
             MaltQuest.linkedQuests = new[] { BrewQuest };
             UnlockQuest.linkedQuests = new[] { RepQuest, HarvestQuest };
+            RepQuest.linkedQuests = new[] { GuestQuest };
             QuestDatabase = Asset<QuestDatabase>("QuestDatabase");
             QuestDatabase.quests = new[] { StockQuest, ServeQuest, MaltQuest, PorridgeQuest, BrewQuest, UnlockQuest, RepQuest, HarvestQuest, GuestQuest };
             QuestDatabase.nextID = 17;

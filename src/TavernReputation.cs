@@ -70,10 +70,12 @@ public class TavernReputation : MonoBehaviour
 
     public void LoadTavernRep(int tavernRep, int tavernProgress)
     {
+        int milestone = Milestone;
         Milestone = tavernRep;
         ReputationExp = tavernProgress;
         UpdateDisplay();
-        OnTavernRepMilestoneChanged(Milestone);
+        if (Milestone != milestone)
+            OnTavernRepMilestoneChanged(Milestone);
     }
 
     void UpdateDisplay()

@@ -108,4 +108,28 @@ public class SaveTests
         Assert.NotEqual(minute, WorldTime.instance.CurrentGameDate.minute);
         Assert.Empty(StandIn.Errors);
     }
+
+    [Fact]
+    public void ALoadRaisesAMilestoneOnlyWhenItDiffers()
+    {
+        Play.Start();
+        Play.Input("key space");
+        static bool MilestonePopUp() => TutorialManager.instance.popUpQueue.Contains(TutorialPopUps.repMilestonePopUp)
+            || StandIn.Get<TMPro.TextMeshPro>(TutorialManager.instance, "tutorialBoxText").text.Contains("reputation milestone");
+        SaveUI.instance.NewSave();
+        SaveUI.instance.Load(Path.GetFileName(Files().Single()));
+        Host.Program.Frames(2);
+        Assert.False(MilestonePopUp());
+
+        TavernReputation.instance.ChangeReputation(100);
+        SaveUI.instance.NewSave();
+        string file = Files().Single();
+        Play.Start(tutorials: false);
+        File.Copy(file, Path.Combine(Application.persistentDataPath, Path.GetFileName(file)));
+        SaveUI.instance.Load(Path.GetFileName(file));
+        Host.Program.Frames(2);
+        Assert.Equal(1, TavernReputation.instance.Milestone);
+        Assert.True(S.Locks[ContentLockID.CraftingRoom] == null);
+        Assert.Empty(StandIn.Errors);
+    }
 }

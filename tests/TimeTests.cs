@@ -99,9 +99,12 @@ public class TimeTests
         TavernEventManager.instance.CheckTodaysEvents();
         Assert.Equal(1, guests);
 
-        // the guest quest counts the guest leaving after the meal (as CustomerEatingAtTableState does)
+        // the guest quest, linked from the reputation quest, counts the guest leaving after the meal
+        // (as CustomerEatingAtTableState does)
         int completed = 0;
-        QuestManager.instance.AddQuest(Host.Assets.GuestQuest).OnQuestComplete += q => completed++;
+        QuestManager.instance.AddQuest(Host.Assets.RepQuest);
+        TavernReputation.instance.ChangeReputation(350);
+        QuestManager.instance.GetActiveQuest(Host.Assets.GuestQuest).OnQuestComplete += q => completed++;
         guest.LeaveWillingly();
         Assert.Equal(1, completed);
 
