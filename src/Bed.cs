@@ -60,6 +60,7 @@ public class Bed : MonoBehaviour, IInteractable, IHoverable
     {
         passingOut = true;
         PlayerController.instance.transform.position = transform.position;
+        PlayerController.instance.Location = WorldGrid.GetTileLocation(transform.position);
         Sleep();
     }
 

@@ -40,7 +40,11 @@ public class NPC : MonoBehaviour
                 // The seat may have been tucked into a table placed after it.
                 seat.TuckIntoTable();
                 transform.position = seat.transform.position;
-                if (characterAnimation != null) characterAnimation.Sit(seat.seatDirection);
+                if (characterAnimation != null)
+                {
+                    characterAnimation.Direction = seat.seatDirection;
+                    characterAnimation.Sit(seat.seatDirection);
+                }
                 OnSit();
             }
         }

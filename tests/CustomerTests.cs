@@ -78,6 +78,20 @@ public class CustomerTests
     }
 
     [Fact]
+    public void AGuestOnALeftFacingChairSitsFacingLeft()
+    {
+        StartQuietRoad();
+        foreach (Seat seat in Host.Scene.Seats.Where(s => s.seatDirection != Direction.Left)) seat.reserved = true;
+        Play.Input("key o");
+        Customer customer = NextGuest();
+        Click(customer.transform.position);
+        Until(() => customer.customerState == CustomerState.EatingAtTable, 10);
+        CharacterAnimation look = customer.GetComponent<CharacterAnimation>();
+        Assert.Equal(Direction.Left, look.Direction);
+        Assert.True(look.sprites.transform.localScale.x < 0);
+    }
+
+    [Fact]
     public void AClosedTavernSendsPassersByAwayAndTurnsAwayGuestsWithoutReputation()
     {
         StartQuietRoad();

@@ -63,11 +63,14 @@ public class TimeTests
         Start();
         int passOuts = 0;
         Bed.instance.OnWakeFromPassout += () => passOuts++;
+        bool movedWhilePassingOut = false;
+        PlayerController.instance.OnLocationChanged += l => movedWhilePassingOut = Bed.instance.passingOut;
         time.CurrentGameDate = new GameDate { hour = 2, minute = 59 };
         Play.Wait(2);
         Assert.Equal((1, 0, 0, 8), (passOuts, days, time.CurrentGameDate.dayOfSeason, time.CurrentGameDate.hour));
         Assert.False(Bed.instance.passingOut);
         Assert.Equal(Host.Scene.Bed.transform.position, PlayerController.instance.transform.position);
+        Assert.Equal((Locations.Bedroom, true), (PlayerController.instance.Location, movedWhilePassingOut));
         Assert.Empty(StandIn.Errors);
     }
 
