@@ -45,17 +45,23 @@ public class RoomTests
     /// <summary>Reputation gained since the rooms milestone.</summary>
     static int Reputation() => new[] { 0, 100, 350, 850 }[TavernReputation.instance.Milestone] + TavernReputation.instance.ReputationExp - 850;
 
-    [Fact]
-    public void TheRoomIsLockedUntilTheRoomsMilestone()
+    /// <summary>Opens the rent window for a request and clicks the room, which is refused with the error.</summary>
+    static void RoomIsRefused(string error)
     {
-        Play.Start(tutorials: false);
         var log = new List<string>();
         StandIn.Output = log.Add;
         RentRoomUI.instance.OpenForRequest(new RoomRequest(null, new Price(0, 40, 0), 0));
         var highlight = Object.FindObjectOfType<RentedRoomHighlightUI>();
         Click(highlight.transform.position);
         Assert.False(highlight.Selected);
-        Assert.Contains(log, l => l.Contains("Room unavailable"));
+        Assert.Contains(log, l => l.Contains(error));
+    }
+
+    [Fact]
+    public void TheRoomIsLockedUntilTheRoomsMilestone()
+    {
+        Play.Start(tutorials: false);
+        RoomIsRefused("Room unavailable");
 
         TavernReputation.instance.ChangeReputation(849);
         Host.Program.Frames(1);
@@ -133,13 +139,7 @@ public class RoomTests
         Play.Input("key b");
         Assert.False(room.isValid);
         Assert.Empty(RentingRoomsManager.instance.GetAllAvailableRooms());
-        var log = new List<string>();
-        StandIn.Output = log.Add;
-        RentRoomUI.instance.OpenForRequest(new RoomRequest(null, new Price(0, 40, 0), 0));
-        var highlight = Object.FindObjectOfType<RentedRoomHighlightUI>();
-        Click(highlight.transform.position);
-        Assert.False(highlight.Selected);
-        Assert.Contains(log, l => l.Contains("Room missing required items"));
+        RoomIsRefused("Room missing required items");
         Assert.Empty(StandIn.Errors);
     }
 
