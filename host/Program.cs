@@ -26,8 +26,8 @@ namespace Host
         }
 
         /// <summary>
-        /// Applies one input line: key NAME, move X Y, click, rclick, hold, wait SECONDS, quit.
-        /// Returns false on quit.
+        /// Applies one input line: key NAME, press NAME, release NAME, move X Y, click, rclick, down, up, hold,
+        /// wheel STEPS, wait SECONDS, quit. Returns false on quit.
         /// </summary>
         public static bool Apply(string line)
         {
@@ -36,9 +36,14 @@ namespace Host
             switch (parts[0])
             {
                 case "key":
-                    InputStandIn.PressKey(parts[1]);
+                    if (!Key(parts[1], true)) goto default;
                     Frames(1);
-                    InputStandIn.ReleaseKey(parts[1]);
+                    Key(parts[1], false);
+                    Frames(2);
+                    break;
+                case "press":
+                case "release":
+                    if (!Key(parts[1], parts[0] == "press")) goto default;
                     Frames(2);
                     break;
                 case "move":
@@ -53,11 +58,21 @@ namespace Host
                     InputStandIn.SetMouseButton(button, false);
                     Frames(2);
                     break;
+                case "down":
+                case "up":
+                    InputStandIn.SetMouseButton(0, parts[0] == "down");
+                    Frames(2);
+                    break;
                 case "hold":
                     InputStandIn.SetMouseButton(0, true);
                     Frames((int)(1f / FrameTime));
                     InputStandIn.SetMouseButton(0, false);
                     Frames(2);
+                    break;
+                case "wheel":
+                    int steps = (int)Number(parts[1]);
+                    for (int i = 0; i < Math.Abs(steps); i++) InputStandIn.Scroll(Math.Sign(steps));   // a step each frame
+                    Frames(Math.Abs(steps) + 2);
                     break;
                 case "wait":
                     Frames((int)Math.Ceiling(Number(parts[1]) / FrameTime));
@@ -74,6 +89,14 @@ namespace Host
         public static void Frames(int count)
         {
             for (int i = 0; i < count; i++) StandIn.Step(FrameTime);
+        }
+
+        // Presses or releases a key; false when the keyboard has no key of that name.
+        static bool Key(string name, bool down)
+        {
+            try { if (down) InputStandIn.PressKey(name); else InputStandIn.ReleaseKey(name); }
+            catch (ArgumentException) { return false; }
+            return true;
         }
 
         static float Number(string text) => float.Parse(text, CultureInfo.InvariantCulture);

@@ -9,7 +9,7 @@ public class InventoryTests
 {
     static SlotUI Bar(int i) => Scene.ActionBar.GetComponentsInChildren<SlotActionBarUI>()[i];
     static SlotUI Inv(int i) => Scene.InventoryUI.GetComponentsInChildren<SlotUI>(true)[i];
-    static string At(SlotUI slotUI) => $"move {slotUI.transform.position.x} {slotUI.transform.position.y}";
+    static string At(Component c) => StartTests.Move(c.transform.position);
     static (int, int) Held(Slot slot) => (slot.itemInstance?.GetItem().id ?? 0, slot.Stack);
 
     [Fact]
@@ -23,20 +23,14 @@ public class InventoryTests
         Assert.Equal((4, 3), Held(inv[0]));
         Assert.True(bar[6].IsSlotEmpty());
 
-        InputStandIn.PressKey("leftShift");
-        Play.Input(At(Inv(0)), "click");                       // shift: the mouse picks the stack up...
-        InputStandIn.ReleaseKey("leftShift");
+        Play.Input(At(Inv(0)), "press leftShift", "click", "release leftShift");   // shift: the mouse picks the stack up...
         Assert.Equal((4, 3), Held(MouseSlot.instance.slot));
         Play.Input(At(Bar(7)), "click");                       // ...and puts it down on an empty slot
         Assert.Equal((4, 3), Held(bar[7]));
         Assert.Equal("Oats", ItemTooltip.instance.transform.Find("Content/Title").GetComponent<TMPro.TextMeshPro>().text);
 
         // dragged onto different logs the two swap; the logs then stack onto equal logs
-        InputStandIn.SetMouseButton(0, true);
-        Host.Program.Frames(1);
-        Play.Input(At(Bar(5)));
-        InputStandIn.SetMouseButton(0, false);
-        Host.Program.Frames(1);
+        Play.Input("down", At(Bar(5)), "up");
         Assert.Equal((4, 3), Held(bar[5]));
         Assert.Equal((1, 10), Held(MouseSlot.instance.slot));
         bar[8].AddItems(Assets.Log.CreateItemInstance(), 95);
@@ -47,11 +41,29 @@ public class InventoryTests
         // with the inventory closed a click on the bar selects the slot, as do the keys and the wheel
         Play.Input("key i", "key 3");
         Assert.Same(bar[2], Scene.ActionBar.GetSelectedSlot());
-        InputStandIn.Scroll(-1);
-        Play.Wait(0.1f);
+        Play.Input("wheel -1");
         Assert.Same(bar[3], Scene.ActionBar.GetSelectedSlot());
         Play.Input(At(Bar(0)), "click");
         Assert.Same(bar[0], Scene.ActionBar.GetSelectedSlot());
+        Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void ShiftClicksPutAKegIntoTheTapAndAStackOnTheBarAndADragMovesAStack()
+    {
+        Play.Start(tutorials: false);
+        string keg = At(StandIn.Get<SlotUI>(Scene.Tap, "kegSlotUI"));
+        Play.Input("key i", At(Scene.Tap), "click", keg, "press leftShift", "click", "release leftShift", At(Inv(0)), "click");
+        Assert.Equal((Assets.GrogKeg.id, 1), Held(Scene.Inventory.slots[0]));   // the tap's keg, taken out into the inventory
+        Play.Input("down", At(Inv(1)), "up");
+        Assert.Equal((Assets.GrogKeg.id, 1), Held(Scene.Inventory.slots[1]));
+        Assert.True(Scene.Tap.kegSlot.IsSlotEmpty() && Scene.Inventory.slots[0].IsSlotEmpty());
+
+        Play.Input("press leftShift", "click", "release leftShift", keg, "click");
+        Assert.Equal((Assets.GrogKeg.id, 1), Held(Scene.Tap.kegSlot));
+        Play.Input(At(Bar(5)), "press leftShift", "click", "release leftShift", At(Scene.Bar), "click", At(Scene.Bar.transform.Find("Content/Slot 3")), "click");
+        Assert.Equal((Assets.Log.id, 10), Held(Scene.BarContainer.slots[2]));
+        Assert.True(Scene.ActionBar.slots[5].IsSlotEmpty() && MouseSlot.instance.slot.IsSlotEmpty());
         Assert.Empty(StandIn.Errors);
     }
 

@@ -1,7 +1,6 @@
 using System.Linq;
 using Host;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 
 // J9: the order window's catalogue and basket, checkout paid from Money into the delivery box.
@@ -35,21 +34,20 @@ public class OrderTests
     public void AnOrderBeyondTheBalanceIsRefusedAndTalentsLowerThePrice()
     {
         Play.Start(tutorials: false);
-        Money.instance.balance.MinusPrice(new Price(0, 60, 0));              // 40 silver left
+        Money.instance.balance.MinusPrice(new Price(0, 85, 0));              // 15 silver left
         Play.Input("key p");
-        OrderElementUI mop = Elements("Catalogue").First(e => e.itemName.text == "Mop");   // 5 silver
-        InputStandIn.PressKey("leftShift");
-        Play.Input(At(mop), "click");                              // shift: ten at once
-        InputStandIn.ReleaseKey("leftShift");
+        OrderElementUI log = Elements("Catalogue").First(e => e.itemName.text == "Log");   // 2 silver
+        Play.Input(At(log), "press leftShift", "click", "release leftShift");   // shift: ten at once
+        Assert.Equal(10, Elements("Basket")[0].slotUI.Slot.Stack);
         Play.Input(Checkout, "click");
         Assert.Equal("Not enough money", Object.FindObjectOfType<ErrorText>().textBox.text);
-        Assert.Equal((4000, 0), (Balance, InBox(Assets.Mop)));
+        Assert.Equal((1500, 0), (Balance, InBox(Assets.Log)));
 
         TalentAdditions.instance.priceBuyModifier.mod = 0.5f;
-        Play.Input(At(mop), "click");     // shows the lowered price
-        Assert.Equal(("2", "50"), (mop.silverText.text, mop.copperText.text));
+        Play.Input(At(log), "click");     // shows the lowered price
+        Assert.Equal(("1", "0"), (log.silverText.text, log.copperText.text));
         Play.Input(Checkout, "click");
-        Assert.Equal((4000 - 11 * 250, 11), (Balance, InBox(Assets.Mop)));
+        Assert.Equal((1500 - 11 * 100, 11), (Balance, InBox(Assets.Log)));
         Assert.Empty(StandIn.Errors);
     }
 }

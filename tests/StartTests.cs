@@ -15,6 +15,17 @@ public class StartTests
     internal static string Move(Vector3 p) => FormattableString.Invariant($"move {p.x} {p.y}");
 
     [Fact]
+    public void AnUnknownKeyNameIsReportedAndTheNextLinesRun()
+    {
+        Play.Start(tutorials: false);
+        var log = new System.Collections.Generic.List<string>();
+        StandIn.Output = log.Add;
+        Play.Input("key left", "press left", "key i");
+        Assert.Equal(new[] { "unknown input: key left", "unknown input: press left" }, log);
+        Assert.True(Host.Scene.InventoryUI.Open);
+    }
+
+    [Fact]
     public void StartUpUnblocksSoundLoadsLevelsWelcomesOnceAndDispatchesClicks()
     {
         Play.Start();

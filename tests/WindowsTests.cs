@@ -1,6 +1,5 @@
 using System.Linq;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 using static StartTests;
 
@@ -125,12 +124,9 @@ public class WindowsTests
         Play.Input("key p");
         var top = StandIn.Get<OrderElementUI[]>(Host.Scene.OrderUI, "catalogueElements")[0].itemName;
         string first = top.text;
-        Play.Input(Move(top.transform.position));
-        InputStandIn.Scroll(-1);
-        Host.Program.Frames(2);
-        Assert.NotEqual(first, top.text);
-        InputStandIn.Scroll(1);
-        Host.Program.Frames(2);
+        Play.Input(Move(top.transform.position), "wheel -2");
+        Assert.Equal("Barley seed", top.text);
+        Play.Input("wheel 2");
         Assert.Equal(first, top.text);
     }
 }
