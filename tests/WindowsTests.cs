@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -128,5 +129,17 @@ public class WindowsTests
         Assert.Equal("Barley seed", top.text);
         Play.Input("wheel 2");
         Assert.Equal(first, top.text);
+    }
+
+    [Fact]
+    public void AWindowThatOpensPrintsTheTextsFilledWhileItWasHidden()
+    {
+        Play.Start(tutorials: false);
+        TavernEventManager.instance.AddEvent(new TavernEvent(EventType.ImportantGuest, GameDate.MinToGameDate(2 * GameDate.MIN_IN_DAY), "Important guest"));
+        var log = new List<string>();
+        StandIn.Output = log.Add;
+        Play.Input("key c");
+        Assert.Contains("[text] Season: Spring, Year 1", log);
+        Assert.Contains("[text] Day 3: 3\nImportant guest", log);
     }
 }

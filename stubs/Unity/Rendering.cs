@@ -110,14 +110,37 @@ namespace UnityEngine
         public int fontSize { get => m_FontSize; set => m_FontSize = value; }
     }
 
-    // The stand-in "screen": a text that changes on an active object is printed.
+    // The stand-in "screen": a text that changes on an active object is printed. A text whose object becomes
+    // active is printed at the end of the frame, unless it changed (and was printed) meanwhile or was shown
+    // at the end of the last frame too (hidden and shown again within the frame, unchanged).
     internal static class TextOutput
     {
         static readonly Regex tags = new Regex("</?[a-z][a-z-]*(=[^>]*)?>");
+        static readonly List<Component> shown = new List<Component>(), hidden = new List<Component>();
         public static string Strip(string text) => tags.Replace(text ?? "", "");
         public static void Print(Component c, string text)
         {
+            shown.Remove(c);
+            hidden.Remove(c);
             if (StandIn.Live(c.gameObject) && c.gameObject.activeInHierarchy) StandIn.Output?.Invoke($"[text] {c.gameObject.name}: {Strip(text)}");
+        }
+        public static void Show(Component c)
+        {
+            if ((c is TextMesh || c is TMPro.TMP_Text) && !hidden.Remove(c)) shown.Add(c);
+        }
+        public static void Hide(Component c)
+        {
+            if ((c is TextMesh || c is TMPro.TMP_Text) && !shown.Remove(c)) hidden.Add(c);
+        }
+        public static void EndFrame()
+        {
+            foreach (var c in shown.ToArray())
+            {
+                string text = (c as TextMesh)?.text ?? ((TMPro.TMP_Text)c).text;
+                if (!string.IsNullOrEmpty(text)) Print(c, text);
+            }
+            shown.Clear();
+            hidden.Clear();
         }
     }
 
