@@ -10,7 +10,8 @@ namespace Host
 {
     /// <summary>
     /// Small builders for the scene: objects, components, sprites, colliders, texts, assets. Everything made
-    /// here is remembered so that Defaults can give it what Unity's deserialiser gives a loaded object.
+    /// here is remembered so that Defaults can give it what Unity's deserialiser gives a loaded object, and
+    /// Validate what the editor's OnValidate baked into it.
     /// </summary>
     public static class Make
     {
@@ -147,5 +148,13 @@ namespace Host
         static bool IsSerializableClass(Type type)
             => type.IsClass && type.Assembly == game && !typeof(Object).IsAssignableFrom(type) && !typeof(Delegate).IsAssignableFrom(type)
                && type.IsSerializable;
+
+        // ---- what the editor did before the scene was saved: each component's OnValidate ran once ----
+
+        public static void Validate()
+        {
+            foreach (var o in made.ToArray())
+                if (o is MonoBehaviour) o.GetType().GetMethod("OnValidate", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)?.Invoke(o, null);
+        }
     }
 }

@@ -112,6 +112,7 @@ namespace Host
             Set(Object.FindObjectOfType<PlayerInputs>(true), "keyboardActions", Assets.KeyboardActions);
             Add<Last>(Go("Last", Vector3.zero));
             Defaults();
+            Validate();
             StandIn.EndLoad();
         }
 

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using Host;
 using UnityEngine;
@@ -50,6 +51,16 @@ public class TalentTests
         Assert.Contains(Assets.HopCrop, FarmingManager.instance.knownCrops);
         Assert.Equal((1, 0, 0), Points());
         Assert.Empty(StandIn.Errors);
+    }
+
+    [Fact]
+    public void TheTalentWindowPrintsTheCostsTheEditorBaked()
+    {
+        Play.Start(tutorials: false);
+        var log = new List<string>();
+        StandIn.Output = log.Add;
+        Play.Input("key t");
+        Assert.Equal(new[] { "Name: Br", "Physical: 0", "Mental: 1", "Nature: 0", "Name: Ha", "Physical: 1", "Mental: 0", "Nature: 0" }, log.Select(l => l.Substring(7)));
     }
 
     [Fact]
