@@ -1,6 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
-using UnityEngine.InputSystem;
 using Xunit;
 using static StartTests;
 
@@ -125,12 +125,21 @@ public class WindowsTests
         Play.Input("key p");
         var top = StandIn.Get<OrderElementUI[]>(Host.Scene.OrderUI, "catalogueElements")[0].itemName;
         string first = top.text;
-        Play.Input(Move(top.transform.position));
-        InputStandIn.Scroll(-1);
-        Host.Program.Frames(2);
-        Assert.NotEqual(first, top.text);
-        InputStandIn.Scroll(1);
-        Host.Program.Frames(2);
+        Play.Input(Move(top.transform.position), "wheel -2");
+        Assert.Equal("Barley seed", top.text);
+        Play.Input("wheel 2");
         Assert.Equal(first, top.text);
+    }
+
+    [Fact]
+    public void AWindowThatOpensPrintsTheTextsFilledWhileItWasHidden()
+    {
+        Play.Start(tutorials: false);
+        TavernEventManager.instance.AddEvent(new TavernEvent(EventType.ImportantGuest, GameDate.MinToGameDate(2 * GameDate.MIN_IN_DAY), "Important guest"));
+        var log = new List<string>();
+        StandIn.Output = log.Add;
+        Play.Input("key c");
+        Assert.Contains("[text] Season: Spring, Year 1", log);
+        Assert.Contains("[text] Day 3: 3\nImportant guest", log);
     }
 }
