@@ -287,7 +287,6 @@ namespace Host
             c.AddState("Despawning", Asset<CustomerDespawningState>("Despawning"));
             // a guest leaving a rented room is spawned with Leave set (RentedRoom.VacateRoom): it enters Leaving
             c.AddTransition(AnimatorController.Entry, "Leaving", "Leave");
-            // Leave first
             From(c, "Leave", "Leaving", "Spawning", "HeadingToBar", "WaitingAtBar", "WaitingForBarSpot", "HeadingToSeat", "EatingAtTable", "BeingANuisance", "RentRoom");
             From(c, "HeadToBar", "HeadingToBar", "Spawning", "WaitingForBarSpot");
             From(c, "Despawn", "Despawning", "Spawning");
