@@ -4,7 +4,7 @@ using UnityEngine.InputSystem;
 
 /// <summary>
 /// The action bar: its slots, and the selected slot whose item the player uses (tools, seeds). The
-/// selection moves with the slot keys or the mouse wheel. With the inventory open a click sends the
+/// selection moves with the slot keys. With the inventory open a click sends the
 /// item there; otherwise a left click selects the slot.
 /// </summary>
 public class ActionBarInventory : MonoBehaviour
@@ -81,16 +81,6 @@ public class ActionBarInventory : MonoBehaviour
         {
             selectSlotActions[i].action.performed -= selectHandlers[i];
         }
-    }
-
-    void Update()
-    {
-        // Wheel up selects the slot to the left, wheel down the one to the right, wrapping around.
-        float scroll = Mouse.current.scroll.ReadValue().y;
-        if (scroll > 0)
-            SelectSlot(selectedIndex - 1);
-        else if (scroll < 0)
-            SelectSlot(selectedIndex + 1);
     }
 
     public void SelectSlot(int index)

@@ -38,11 +38,9 @@ public class InventoryTests
         Assert.Equal((1, 99), Held(bar[8]));
         Assert.Equal((1, 6), Held(MouseSlot.instance.slot));   // what did not fit stays on the mouse
 
-        // with the inventory closed a click on the bar selects the slot, as do the keys and the wheel
+        // with the inventory closed a click on the bar selects the slot, as do the keys
         Play.Input("key i", "key 3");
         Assert.Same(bar[2], Scene.ActionBar.GetSelectedSlot());
-        Play.Input("wheel -1");
-        Assert.Same(bar[3], Scene.ActionBar.GetSelectedSlot());
         Play.Input(At(Bar(0)), "click");
         Assert.Same(bar[0], Scene.ActionBar.GetSelectedSlot());
         Assert.Empty(StandIn.Errors);

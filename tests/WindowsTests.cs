@@ -122,11 +122,12 @@ public class WindowsTests
     public void TheWheelScrollsTheListUnderTheMouse()
     {
         Play.Start(tutorials: false);
-        Play.Input("key p");
+        Play.Input("key 1", "key p");
         var top = StandIn.Get<OrderElementUI[]>(Host.Scene.OrderUI, "catalogueElements")[0].itemName;
         string first = top.text;
         Play.Input(Move(top.transform.position), "wheel -2");
         Assert.Equal("Barley seed", top.text);
+        Assert.Same(Host.Scene.ActionBar.slots[0], Host.Scene.ActionBar.GetSelectedSlot());   // the action bar keeps its selection
         Play.Input("wheel 2");
         Assert.Equal(first, top.text);
     }
