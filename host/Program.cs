@@ -88,7 +88,12 @@ namespace Host
 
         public static void Frames(int count)
         {
-            for (int i = 0; i < count; i++) StandIn.Step(FrameTime);
+            for (int i = 0; i < count; i++)
+            {
+                StandIn.Step(FrameTime);
+                // A scene asked for with SceneManager.LoadScene is loaded once the frame is over, as Unity does.
+                if (Scene.Reload) Scene.Build();
+            }
         }
 
         // Presses or releases a key; false when the keyboard has no key of that name.

@@ -87,8 +87,14 @@ namespace Host
         static Transform world, ui;
         static int windowCount;
 
+        // Set when the game asks for its scene (build index 1) again, as SaveUI does to load a save; the title
+        // screen (0) is not built here.
+        public static bool Reload;
+
         public static void Build()
         {
+            Reload = false;
+            StandIn.LoadScene = name => { if (name == "1") Reload = true; else StandIn.Output("[scene] LoadScene " + name); };
             StandIn.Reset();
             InputStandIn.Reset();
             Make.Reset();

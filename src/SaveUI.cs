@@ -6,13 +6,15 @@ using System.Linq;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
 using UnityEngine;
+using UnityEngine.SceneManagement;
 
 /// <summary>
 /// The save and load window. It lists the save files of Application.persistentDataPath as
 /// SaveSlotUIs; loading tells whether a click loads a save or overrides it with a new one. A save
-/// file is a SaveData written as JSON, named save_player_tavern_day_season_year. The scene
-/// starts as a new game; OnLoadFadeOutStart is raised once the world (new or loaded) is in place,
-/// just before GameManager.WorldLoaded is set.
+/// file is a SaveData written as JSON, named save_player_tavern_day_season_year. Loading reloads
+/// the game scene, which then loads the save where it would otherwise start a new game;
+/// OnLoadFadeOutStart is raised once the world (new or loaded) is in place, just before
+/// GameManager.WorldLoaded is set.
 /// </summary>
 public class SaveUI : UISoloWindow
 {
@@ -33,6 +35,11 @@ public class SaveUI : UISoloWindow
 
     public bool loading;
     public Action OnLoadFadeOutStart = delegate { };
+
+    // The game's scene; the title screen is scene 0.
+    private const int gameScene = 1;
+    // The save read by Load, kept across the scene reload for the new scene to load.
+    private static SaveData saveToLoad;
 
     [SerializeField] private SaveSlotUI saveSlotPrefab;
     [SerializeField] private Transform saveSlotsParent;
@@ -77,9 +84,17 @@ public class SaveUI : UISoloWindow
     {
         yield return null;
 
-        foreach (Quest quest in firstQuests)
+        if (saveToLoad != null)
         {
-            QuestManager.instance.AddQuest(quest);
+            saveToLoad.LoadGame();
+            saveToLoad = null;
+        }
+        else
+        {
+            foreach (Quest quest in firstQuests)
+            {
+                QuestManager.instance.AddQuest(quest);
+            }
         }
 
         OnLoadFadeOutStart();
@@ -152,7 +167,8 @@ public class SaveUI : UISoloWindow
     }
 
     /// <summary>
-    /// A missing or unreadable file leaves the game as it is and shows an error.
+    /// A missing or unreadable file leaves the game as it is and shows an error; a readable one is
+    /// loaded into a fresh game scene.
     /// </summary>
     public void Load(string saveFileName)
     {
@@ -170,17 +186,10 @@ public class SaveUI : UISoloWindow
             return;
         }
 
-        // The saved quests replace the current ones.
-        foreach (ActiveQuest activeQuest in QuestManager.instance.currentQuests.ToList())
-        {
-            QuestManager.instance.RemoveQuest(activeQuest);
-        }
-
-        saveData.LoadGame();
-        // Closed once the world is loaded (the rented room pop-up looks at the loaded rooms).
-        CloseUI();
-        OnLoadFadeOutStart();
-        GameManager.instance.WorldLoaded = true;
+        saveToLoad = saveData;
+        PauseMenuUI.instance.OnBeforeSceneReload();
+        Time.timeScale = 1;
+        SceneManager.LoadScene(gameScene);
     }
 
     private void DeleteSave(string saveFileName)

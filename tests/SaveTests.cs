@@ -25,10 +25,11 @@ public class SaveTests
     }
 
     [Fact]
-    public void TheSaveWindowWritesTheGameAndLoadingTheFileBringsItBack()
+    public void TheSaveWindowWritesTheGameAndLoadingTheFileStartsItInAFreshScene()
     {
         Play.Start(tutorials: false);
         int money = Money.instance.balance.ToCopper();
+        QuestManager.instance.AddQuest(a.UnlockQuest);   // "The crafting room", still to do at milestone 0
         Change(25, 3, 150, 30, 14);
         Play.Input("key escape");
         Click(S.PauseMenu, "Save game");
@@ -36,14 +37,23 @@ public class SaveTests
         Assert.Equal("save_Innkeeper_Tavern_1_1_1", Path.GetFileName(Files().Single()));
         Click(S.SaveUI, "Close");
 
-        Change(40, 5, 600, 50, 21);
+        Change(40, 5, 600, 100, 21);   // milestone 1 unlocks the crafting room and completes its quest
+        Host.Program.Frames(1);
+        Assert.True(S.Locks[ContentLockID.CraftingRoom] == null);
+        MouseSlot.instance.slot.AddItems(a.Log.CreateItemInstance(), 10);
         Click(S.PauseMenu, "Load game");
         Click(S.SaveUI.GetComponentInChildren<SaveSlotUI>().transform);
+        Host.Program.Frames(2);
         Assert.Equal((money + 25, 3), (Money.instance.balance.ToCopper(), Inventory.instance.slots[0].Stack));
         Assert.Equal((150f, TableDirtLevel.Messy), (Table().Dirtiness, Table().TableDirtLevel));
         Assert.Equal((0, 30), (TavernReputation.instance.Milestone, TavernReputation.instance.ReputationExp));
-        Assert.Equal((1, 2), (Quest9().currentAmount, QuestManager.instance.currentQuests.Count));
+        Assert.Equal((1, 3), (Quest9().currentAmount, QuestManager.instance.currentQuests.Count));
         Assert.Equal((14, 0), (WorldTime.instance.CurrentGameDate.hour, WorldTime.instance.CurrentGameDate.minute));
+        Assert.True(MouseSlot.instance.slot.IsSlotEmpty());
+        Assert.True(S.Locks[ContentLockID.CraftingRoom] != null);   // locked again
+
+        TavernReputation.instance.ChangeReputation(100);
+        Assert.Equal(new[] { 9, 11, 14, 15 }, QuestManager.instance.currentQuests.Select(q => q.quest.id).OrderBy(id => id));
         Assert.Empty(StandIn.Errors);
     }
 
@@ -73,10 +83,9 @@ public class SaveTests
         string file = Files().Single(), saved = File.ReadAllText(file);
         Assert.Contains("\"Mush\"", saved);
 
-        Play.Start(tutorials: false);
-        File.Copy(file, Path.Combine(Application.persistentDataPath, Path.GetFileName(file)));
-        SaveUI.instance.Load(Path.GetFileName(file));
-        Host.Program.Frames(2);
+        SaveUI.instance.Load(Path.GetFileName(file));   // into a fresh scene
+        Host.Program.Frames(3);
+        File.Delete(file);
         SaveUI.instance.NewSave();
         Assert.Equal(saved, File.ReadAllText(Files().Single()));
         Assert.Empty(StandIn.Errors);
@@ -118,16 +127,14 @@ public class SaveTests
             || StandIn.Get<TMPro.TextMeshPro>(TutorialManager.instance, "tutorialBoxText").text.Contains("reputation milestone");
         SaveUI.instance.NewSave();
         SaveUI.instance.Load(Path.GetFileName(Files().Single()));
-        Host.Program.Frames(2);
+        Host.Program.Frames(3);
         Assert.False(MilestonePopUp());
 
         TavernReputation.instance.ChangeReputation(100);
         SaveUI.instance.NewSave();
         string file = Files().Single();
-        Play.Start(tutorials: false);
-        File.Copy(file, Path.Combine(Application.persistentDataPath, Path.GetFileName(file)));
         SaveUI.instance.Load(Path.GetFileName(file));
-        Host.Program.Frames(2);
+        Host.Program.Frames(3);
         Assert.Equal(1, TavernReputation.instance.Milestone);
         Assert.True(S.Locks[ContentLockID.CraftingRoom] == null);
         Assert.Empty(StandIn.Errors);
