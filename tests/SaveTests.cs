@@ -85,7 +85,6 @@ public class SaveTests
 
         SaveUI.instance.Load(Path.GetFileName(file));   // into a fresh scene
         Host.Program.Frames(3);
-        File.Delete(file);
         SaveUI.instance.NewSave();
         Assert.Equal(saved, File.ReadAllText(Files().Single()));
         Assert.Empty(StandIn.Errors);
