@@ -54,6 +54,7 @@ public class ActiveQuest
         // Unsubscribes the quest's game events before rewards and callbacks run. Linked quests are
         // added only after active is false.
         quest.DeactivateQuest();
+        quest.OnProgressQuest -= ProgressQuest;
         GiveRewards();
         OnQuestComplete.Invoke(this);
         CommonReferences.instance.OnAnyQuestComplete(this);

@@ -175,12 +175,13 @@ public class Barworker : MonoBehaviour, ISelectable, IHoverable
                     if (customerServing.ServeCustomer(heldItem, false))
                     {
                         BarManager.instance.waitingAtBar.Remove(customerServing.GetComponent<NPC>());
+                        heldItem = null;
                     }
                     // The customer is kept for half a second after serving, so the loop does not
-                    // retarget during that time.
+                    // retarget during that time. A beer that was not served is still held, and the
+                    // next pass returns it to the bar.
                     yield return new WaitForSeconds(0.5f);
                     customerServing = null;
-                    heldItem = null;
                 }
             }
 

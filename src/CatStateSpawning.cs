@@ -15,6 +15,7 @@ public class CatStateSpawning : CatStateBase
     {
         base.OnStateEnter(animator, animatorStateInfo, layerIndex);
         catPet = false;
+        walkTime = 0;
         catNpc.OnPet += CatPet;
         nPCWalkTo = new NPCWalkTo(catNpc, CommonReferences.instance.catSpawn.transform.position);
         nPCWalkTo.speed = 1.5f;
@@ -28,8 +29,7 @@ public class CatStateSpawning : CatStateBase
         base.OnStateUpdate(animator, animatorStateInfo, layerIndex);
         if (nPCWalkTo.PerformAction())
         {
-            // walkTime is never reset on re-entry, so the ten second wait only starts from the
-            // first arrival.
+            // walkTime is reset on entry, so the ten second wait starts from this arrival.
             if (walkTime == 0) 
                 walkTime = Time.time + 10f;
             if (catPet && Time.time > walkTime) 

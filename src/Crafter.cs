@@ -228,8 +228,8 @@ public class Crafter : MonoBehaviour, ISelectable, IInteractable, IHoverable
         foreach (var ingredient in currentCrafting.ingredients)
         {
             // Item 86 is refunded only if the timer had not started, matching StartCraftingTimer,
-            // which already dropped item 31 for it.
-            if (!crafting || ingredient.item.id != 86)
+            // which already dropped item 31 for it; a zero-time recipe is ready without crafting.
+            if ((!crafting && !outputReady) || ingredient.item.id != 86)
             {
                 CreateIngredientDroppedItem(ingredient);  
             }
@@ -242,9 +242,8 @@ public class Crafter : MonoBehaviour, ISelectable, IInteractable, IHoverable
             }
         }
 
-        // The field is written directly, so the refund skips the clamp and the fuel UI update done
-        // by the Fuel setter.
-        fuel += currentCrafting.fuel;
+        // The refund goes through the Fuel setter, so the fuel UI is updated.
+        Fuel += currentCrafting.fuel;
         ResetCrafter();
         SelectObject.instance.Deselect();
     }

@@ -60,8 +60,8 @@ public class CustomerBeingANuisanceState : CustomerStateBase
                     // A walk that cannot start still counts as complete, so the target is pestered
                     // from where the nuisance stands and the five second wait restarts.
                     walkTo.OnFailStart += WalkToComplete;
-                    walkTo.StartAction();
                     findNewAnnoy = false;
+                    walkTo.StartAction();
                 }
                 else
                 {

@@ -26,7 +26,7 @@ public class CustomerSpeech : MonoBehaviour
 
         GetComponent<NPC>().OnSit += () =>
         {
-            nextSittingDownSpeech = Random.Range(0f, 10f);
+            nextSittingDownSpeech = Time.time + Random.Range(0f, 10f);
             // While seated, the chat box is unparented so it keeps its world position. It is
             // reattached at its original local offset on standing.
             chatBox.transform.parent = null;

@@ -12,6 +12,7 @@ public class CustomerStateHeadingToBar : CustomerStateBase
 		// again.
 		if (TavernManager.instance.LastOrders || !TavernManager.instance.Open)
 		{
+			goToBarAction = null;
 			animator.SetTrigger("Leave");
 			return;
 		}

@@ -123,7 +123,7 @@ public class Door : MonoBehaviour, IInteractable, IHoverable
         if (knock) text = LocalisationSystem.instance.GetString("Knock");
         else if (locked) text = LocalisationSystem.instance.GetString("Locked");
         else text = Open ? LocalisationSystem.instance.GetString("Close") : LocalisationSystem.instance.GetString("Open");
-        MouseContext.instance.LeftMouseText = LocalisationSystem.instance.GetString(text);
+        MouseContext.instance.LeftMouseText = text;
         CursorManager.instance.SetCursor(CursorManager.CursorType.Mouse);
 
         return true;

@@ -24,10 +24,6 @@ public class Keybinds : MonoBehaviour
             .OnMatchWaitForAnother(0.1f)
             .OnComplete(operation => OnRebind(operation))
             .Start();
-        
-        // This runs right after Start returns, so it replaces the "Press any key" prompt before
-        // any key is pressed.
-        keyText.text = "...";
     }
 
     private void OnRebind(InputActionRebindingExtensions.RebindingOperation operation)

@@ -15,6 +15,8 @@ public class Mop : Tool, IActionable
     /// </summary>
     public bool Action()
     {
+        // A click during a swing keeps the stored callback for the hit frame.
+        if (isActioning) return false;
         GameObject go = null;
 
         Customer customer = Utils.GetMonoAtMouse<Customer>() as Customer;

@@ -52,6 +52,8 @@ public class MusicController : MonoBehaviour
 
     void FadeOutClip()
     {
+        // A pending clip change or fade-out is dropped; the fade-out starts the next clip.
+        CancelInvoke();
         StartCoroutine(Sound.instance.FadeVolume(source, defaultVolume, 0, fadeTime, FadeInNewClip));
     }
 }

@@ -31,7 +31,7 @@ public class NPCUseTravelZone : NPCAction
             npc.transform.position = travelZone.zoneTo.transform.position;
             CharacterAnimation anim = npc.GetComponent<CharacterAnimation>();
             // Facing is updated only when the NPC has a CharacterAnimation.
-            if (anim != null) anim.LookDirection(npc.transform.position - travelZone.zoneTo.transform.position);
+            if (anim != null) anim.LookDirection(npc.transform.position - travelZone.transform.position);
             CompleteAction();
             return true;
         }

@@ -6,7 +6,7 @@ public class NextReward : MonoBehaviour, IHoverable
     /// <summary>
     /// Always reports the hover as handled.
     /// </summary>
-    [SerializeField] public bool OnHover()
+    public bool OnHover()
     {
         TooltipInfo newInfo = new TooltipInfo();
         // Milestone indexes the rewards list directly, so the tooltip shows the entry for the

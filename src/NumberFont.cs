@@ -43,15 +43,15 @@ public class NumberFont : MonoBehaviour
 
         for (int i = 0; i < numberSR.Length; i++)
         {
-            int numberTrim = Utils.RemoveModRemainder(ref tempNum, 10 * (i + 1));
+            int numberTrim = Utils.RemoveModRemainder(ref tempNum, 10);
 
-            tempNum /= 10 * (i + 1);
+            tempNum /= 10;
 
             if (numberTrim != 0 && !numSet) numSet = true;
 
-            // Hides a zero that follows a nonzero digit, or every renderer when number is 0,
+            // Hides a zero above the highest nonzero digit, or every renderer when number is 0,
             // unless leadingZeros is set.
-            if ((numSet && !leadingZeros && numberTrim == 0) || (number == 0 && !leadingZeros))
+            if ((numSet && !leadingZeros && numberTrim == 0 && tempNum == 0) || (number == 0 && !leadingZeros))
                 numberSR[i].gameObject.SetActive(false);
             else
             {

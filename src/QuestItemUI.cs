@@ -81,8 +81,13 @@ public class QuestItemUI : MonoBehaviour, IHoverable
 
     void OnValidate()
     {
-        // Re-runs the setter after editor changes so the texts match the assigned quest.
-        ActiveQuest = activeQuest;
+        // Fills the texts after editor changes so they match the assigned quest; the setter would
+        // return early, as the quest is already the field's.
+        if (activeQuest != null && activeQuest.quest != null)
+        {
+            questNameText.text = activeQuest.quest.GetName();
+            SetQuestProgressText(activeQuest);
+        }
     }
 
     void SetQuestProgressText(ActiveQuest quest)

@@ -17,11 +17,11 @@ public class QuestManager : MonoBehaviour
 
     public System.Action OnQuestAdded = delegate { };
     public System.Action OnQuestRemoved = delegate { };
-    public List<ActiveQuest> currentQuests { get; private set; }
+    public List<ActiveQuest> currentQuests { get; private set; } = new();
 
     private void Awake()
     {
-        // A duplicate instance returns here, leaving its currentQuests null.
+        // A duplicate instance returns here, leaving its currentQuests empty.
         if (Utils.CheckSingleton(_instance, this)) { _instance = this; }
         else { return; }
 

@@ -109,7 +109,8 @@ public class RentedRoomHighlightUI : MonoBehaviour, IInteractable
     /// </summary>
     public bool MouseUp()
     {
-        if (room.contentLock != null)
+        // An overlay with no room is refused like a locked room.
+        if (room == null || room.contentLock != null)
         {
             SpriteUI.instance.ShowErrorText(LocalisationSystem.instance.GetString("Room unavailable"));
             return false;

@@ -31,7 +31,7 @@ public class RequiredItemQuest : Quest
         if(item != null && item != itemInstance.GetItem())
         {
             // A beer counts for a Keg requirement when the beer's kegSource is that keg.
-            if(item is Keg && itemInstance is BeerInstance && (Keg)item == ((BeerInstance)itemInstance).kegSource.GetItem())//To make sure Beer in Keg counts
+            if(item is Keg && itemInstance is BeerInstance && (Keg)item == ((BeerInstance)itemInstance).kegSource?.GetItem())//To make sure Beer in Keg counts
             {
                 //Works !
             }else
@@ -56,7 +56,7 @@ public class RequiredItemQuest : Quest
             }
         }
         //Ingredient Types
-        if (ingredientType != null && ingredientType.Length > 0 &&ingredients != null && ingredients.Length > 0)
+        if (ingredientType != null && ingredientType.Length > 0)
         {
             if (!CheckIngredientTypes(itemInstance))
             {

@@ -598,7 +598,8 @@ public class SaveData
                     allSlots.Add(new SlotSave());
                 }
             }
-            catch (Exception e) { Debug.Log(e.Message); }
+            // A slot that fails still takes its place, so later slots keep their indices.
+            catch (Exception e) { Debug.Log(e.Message); allSlots.Add(new SlotSave()); }
         }
 
         return allSlots.ToArray();

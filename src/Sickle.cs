@@ -14,6 +14,8 @@ public class Sickle : Tool, IActionable
     /// </summary>
     public bool Action()
     {
+        // A click during a swing keeps the cached target for the hit frame.
+        if (isActioning) return false;
         tilePosition = WorldGrid.GetTileCentrePosition(CommonReferences.instance.mouseWorldPosition);
         harvestable = GetHarvestObjectAtPosition(tilePosition)?.GetComponent<Harvestable>();
        

@@ -241,6 +241,8 @@ public class Slot {
             a.Stack = 0;
 
             TransferItems(b, a);
+            // Whatever a rejects stays in b: the swap is undone so nothing is lost.
+            if (!b.IsSlotEmpty()) { TransferItems(a, b); TransferItems(temp, a); return; }
             b.Stack = 0;
 
             TransferItems(temp, b);

@@ -173,9 +173,11 @@ public class SlotUI : MonoBehaviour, IInteractable, ISelectable, IHoverable, IDr
             KegInstance kegI;
             if ((kegI = (slot.itemInstance as KegInstance)) != null ) {
                 Keg keg = (slot.itemInstance.GetItem() as Keg);
-                progressBar.gameObject.SetActive(true);
-                // Fill is beersLeft over maxBeers, e.g. 3 of 12 gives 0.25.
-                progressBar.Progress = (float)kegI.beersLeft / (float)keg.maxBeers;
+                if (progressBar != null) {
+                    progressBar.gameObject.SetActive(true);
+                    // Fill is beersLeft over maxBeers, e.g. 3 of 12 gives 0.25.
+                    progressBar.Progress = (float)kegI.beersLeft / (float)keg.maxBeers;
+                }
                 if (topRightText != null && keg.id != 84)
                 {
                     topRightText.gameObject.SetActive(true);
@@ -210,8 +212,8 @@ public class SlotUI : MonoBehaviour, IInteractable, ISelectable, IHoverable, IDr
                     char v2 = kegInitials.ToCharArray().ArrayGetValue(1);
                     topRightText.Text = v1.ToString() + v2.ToString();
                 }
-                // Beer shows its source keg's ingredients.
-                SetMods(beerI.kegSource);
+                // Beer shows its source keg's ingredients, when it has one.
+                if (beerI.kegSource != null) SetMods(beerI.kegSource);
             }
         }
         
@@ -244,11 +246,13 @@ public class SlotUI : MonoBehaviour, IInteractable, ISelectable, IHoverable, IDr
     }
 
     /// <summary>
-    /// Re-subscribes when enabled, matching the removal in OnDisable.
+    /// Re-subscribes when enabled, matching the removal in OnDisable; the Slot setter may already
+    /// have subscribed, so that handler is removed first.
     /// </summary>
     private void OnEnable()
     {
         if (slot != null) {
+            slot.OnDirtied -= UpdateSlot;
             slot.OnDirtied += UpdateSlot;
         }
     }
@@ -268,6 +272,9 @@ public class SlotUI : MonoBehaviour, IInteractable, ISelectable, IHoverable, IDr
     {
         if (slot != null) {
             slot.OnDirtied -= UpdateSlot;
+        }
+        if (SaveUI.instance != null) {
+            SaveUI.instance.OnLoadFadeOutStart -= UpdateSlot;
         }
     }
     protected void CallOnSlotLeftClick() {

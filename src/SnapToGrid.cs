@@ -24,7 +24,8 @@ public class SnapToGrid : MonoBehaviour
     }
     /// <summary>
     /// Shifts this object by itemSpace's offset from the grid, so itemSpace lands on grid while
-    /// this keeps its relative offset; z is unchanged.
+    /// this keeps its relative offset; z is unchanged. Without an itemSpace this object itself is
+    /// aligned to the grid.
     /// </summary>
     public void Snap()
     {
@@ -39,5 +40,7 @@ public class SnapToGrid : MonoBehaviour
                 return;
             }
         }
+        else if (placeable == null || !placeable.IsObjectOnASurface())
+            this.transform.position = new Vector3(Utils.RoundToGrid(transform.position.x), Utils.RoundToGrid(transform.position.y), transform.position.z);
     }
 }

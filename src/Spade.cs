@@ -10,6 +10,8 @@ public class Spade : Tool,IActionable
 
     public bool Action()
     {
+        // A click during a swing keeps the cached tile for the hit frame.
+        if (isActioning) return false;
         tilePosition = WorldGrid.GetTileCentrePosition(CommonReferences.instance.mouseWorldPosition);
         // isActioning blocks a second swing until SpadeEnd clears it, so the animator handlers are
         // never subscribed twice.

@@ -99,8 +99,8 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
     }
 
     /// <summary>
-    /// The guard stops the cost being taken twice. The sortingOrder increment here must stay paired
-    /// with the decrement in UnlearnTalent, or the joiners drift in draw order.
+    /// The guard stops the cost being taken twice. The joiners' sortingOrder is raised in
+    /// UpdateLearntTalent and lowered in UpdateUnlearntTalent, so a restored talent stays paired.
     /// </summary>
     public void LearnTalent()
     {
@@ -112,7 +112,6 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
             foreach (SpriteRenderer spriteRenderer in componentsInChildren)
             {
                 spriteRenderer.color = TalentUI.instance.joinerAvailableColor;
-                spriteRenderer.sortingOrder++;
             }
         }
     }
@@ -131,7 +130,6 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
             foreach (SpriteRenderer spriteRenderer in componentsInChildren)
             {
                 spriteRenderer.color = TalentUI.instance.JoinerUnavailableColor;
-                spriteRenderer.sortingOrder--;
             }
         }
     }
@@ -241,6 +239,7 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
         {
             FarmingManager.instance.knownCrops.Add(item2);
         }
+        foreach (SpriteRenderer joiner in joinersParent.GetComponentsInChildren<SpriteRenderer>()) joiner.sortingOrder++;
         UpdateLearntVisual();
     }
 
@@ -271,12 +270,13 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
         {
             FarmingManager.instance.knownCrops.Remove(item2);
         }
+        foreach (SpriteRenderer joiner in joinersParent.GetComponentsInChildren<SpriteRenderer>()) joiner.sortingOrder--;
         UpdateUnlearntVisual();
     }
 
     private void UpdateUnlearntVisual()
     {
-        // With no parents, or only learnt parents, cost alone decides whether the sprite is
+        // With no parents, or a learnt parent, cost alone decides whether the sprite is
         // unavailable.
         spriteRenderer.sprite = (IsUnavailable() ? unavailableSprite : unlearntSprite);
         physicalText.gameObject.SetActive(true);
@@ -290,17 +290,17 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
     }
 
     /// <summary>
-    /// The flag stays true only when every parent is learnt.
+    /// The flag is true when there is no parent or any parent is learnt, as MouseUp accepts.
     /// </summary>
     private bool IsUnavailable()
     {
-        bool flag = true;
+        bool flag = parents.Length == 0;
         TalentSlotUI[] array = parents;
         foreach (TalentSlotUI talentSlotUI in array)
         {
-            if (!talentSlotUI.learnt)
+            if (talentSlotUI.learnt)
             {
-                flag = false;
+                flag = true;
                 break;
             }
         }
@@ -326,5 +326,7 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
     private void OnDestroy()
     {
         TalentUI.instance.OnUIOpen -= CheckTalentLearnt;
+        TalentUI.instance.OnUIOpen -= UpdateVisual;
+        SkillPointSystem.instance.OnSkillPointsChanged -= UpdateVisual;
     }
 }

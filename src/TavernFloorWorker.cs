@@ -77,17 +77,17 @@ public class TavernFloorWorker : MonoBehaviour, ISelectable, IHoverable
                 }
             }
         }
-        else if (currentState == TavernFloorWorkerState.CleaningTable)
+        else if (currentState == TavernFloorWorkerState.CleaningTable && tableServing != null)
         {
             // Dirtiness drops by 600 per second, for example by 10 over a 1/60 second frame.
             tableServing.SetDirtiness(tableServing.Dirtiness -  600 * Time.deltaTime);
             characterAnimation.SetInteracting(true);
         }
 
-        // Back off to the post once the table is no longer on the dirty list, whether cleaned or
-        // removed elsewhere. Waiting is excluded so an idle worker does not restart its walk, and
-        // the setter ignores a repeat of HeadingToRoot.
-        if (currentState != TavernFloorWorkerState.Waiting && currentState != TavernFloorWorkerState.Leaving && tableServing != null && !TavernManager.instance.tableNeedsClean.Contains(tableServing))
+        // Back off to the post once the table is no longer on the dirty list, whether cleaned,
+        // removed elsewhere or destroyed. Waiting is excluded so an idle worker does not restart its
+        // walk, and the setter ignores a repeat of HeadingToRoot.
+        if (currentState != TavernFloorWorkerState.Waiting && currentState != TavernFloorWorkerState.Leaving && (tableServing == null || !TavernManager.instance.tableNeedsClean.Contains(tableServing)))
         {
             CurrentState = TavernFloorWorkerState.HeadingToRoot;
         }

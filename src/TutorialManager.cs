@@ -40,7 +40,7 @@ public class TutorialManager : MonoBehaviour
                 return;
 
             // Turning off only opens a confirmation dialogue; the flag changes in the Yes handler,
-            // so the event below still reports true at this point.
+            // which reports false, so the event below still reports true at this point.
             if(!value){
                 SpriteUI.instance.yesNoDialogue.Open = true;
                 SpriteUI.instance.yesNoDialogue.boxText.text = LocalisationSystem.instance.GetString("disableTutorial");
@@ -50,6 +50,7 @@ public class TutorialManager : MonoBehaviour
                     Destroy(toggleParent);
                     tutorialEnabled = false;
                     tutorialBoxParent.SetActive(false);
+                    OnTutorialEnabledChanged(false);
                 };
                 SpriteUI.instance.yesNoDialogue.noButton.OnInteractAction += () => {
                     toggle.UpdateToggleVisual(true);
@@ -274,11 +275,14 @@ public class TutorialManager : MonoBehaviour
             ShowPopUp(currentPopUp);
             MinimisePopUp();
         }
+        // The one-off hint is done; later side hints show the panel again when minimised.
+        lastNonSidePopUp = null;
     }
 
     private void ClearActionDelegates()
     {
         closePopUpAction.action.performed -= MinimisePopUp;
+        closePopUpAction.action.performed -= RemovePopUp;
     }
 
     public void ClosePopUp()

@@ -413,10 +413,11 @@ public static class TutorialPopUps
     /// </summary>
     static void floorDirtShowPopUp(){
         if(!TutorialManager.instance.TutorialEnabled) return;
-        tavernVisionPopUp.SetUp();
-        CommonReferences.instance.popUpsToReload.Add(tavernVisionPopUp.ID);
         CommonReferences.instance.OnFloorDirtCreated -= floorDirtShowPopUp;
         AddToPopUpQueue(floorDirtPopUp);
+        // Recorded before SetUp, which queues the vision pop-up at once when vision is already on.
+        CommonReferences.instance.popUpsToReload.Add(tavernVisionPopUp.ID);
+        tavernVisionPopUp.SetUp();
     }
     static List<GameObject> floorDirtCallback(){
         return new List<GameObject>{SpawnArrow(TavernUI.instance.tavernVisionButton.transform.position + new Vector3(0.17f,0,0))};
@@ -674,9 +675,9 @@ public static class TutorialPopUps
 
         CommonReferences.instance.OnPlaceableDeselected -= stockBarShowPopUp;
         AddToPopUpQueue(stockBarPopUp);
-        // This chains readyToOpen without adding it to popUpsToReload, unlike the other chained
-        // setups.
+        // Chains readyToOpen, and its ID is recorded for reload.
         readyToOpenPopUp.SetUp();
+        CommonReferences.instance.popUpsToReload.Add(readyToOpenPopUp.ID);
     }
     static List<GameObject> stockBarCallback(){
         // The arrow goes to the centre of the bar's collider bounds. If BarManager or its
@@ -1144,8 +1145,9 @@ public static class TutorialPopUps
         if(activeQuest.quest == null || activeQuest.quest.id != 7) return;
         QuestTooltip.instance.OnCompleteQuestClose -= addPorridgeToStockShowPopUp;
         AddToPopUpQueue(addPorridgeToStockPopUp);
-        // Chains addGrog after queuing, without recording its ID for reload.
+        // Chains addGrog after queuing, and its ID is recorded for reload.
         addGrogPopUp.SetUp();
+        CommonReferences.instance.popUpsToReload.Add(addGrogPopUp.ID);
     }
     static List<GameObject> addPorridgeCallback(){
         BoxCollider2D barArea = BarManager.instance?.GetComponent<BoxCollider2D>();

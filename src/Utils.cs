@@ -548,9 +548,8 @@ public static class Utils
 
     public static IEnumerator DestroyAfterTime<T>(T toDestroy, float time) where T : UnityEngine.Object
     {
-        // Waits two seconds longer than asked, in unscaled time, so pausing via timeScale does not
-        // delay it.
-        yield return new WaitForSecondsRealtime(time + 2f);
+        // Waits in unscaled time, so pausing via timeScale does not delay it.
+        yield return new WaitForSecondsRealtime(time);
         UnityEngine.Object.Destroy(toDestroy);
     }
 

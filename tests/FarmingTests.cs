@@ -59,7 +59,10 @@ public class FarmingTests
         Click(Host.Scene.BedPosition);
         Assert.True(crop.grown);
 
-        Use("3");
+        Play.Input("key 3");
+        Click(Tile);
+        Click(Tile + new Vector3(0.5f, 0));                               // bare ground, mid-swing: the crop stays the target
+        Play.Wait(0.5f);
         Assert.Equal(1, quest.currentAmount);
         Assert.True(Soil.plantedGO == null);                              // destroyed: the soil is free
         InputStandIn.PressKey("s");                                       // walk onto the harvest

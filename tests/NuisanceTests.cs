@@ -59,8 +59,13 @@ public class NuisanceTests
         Mop(dirt.transform.position, 1f);
         Host.Program.Frames(10);
         Assert.True(dirt != null);
+        FloorDirt far = Object.Instantiate(dirt, dirt.transform.position + new Vector3(2, 0), Quaternion.identity);
         Mop(dirt.transform.position, 0.5f);
+        Click(far.transform.position);                           // mid-swing: the hit still cleans the near dirt
         Until(() => dirt == null, 1);
+        Assert.True(far != null);
+        Mop(far.transform.position, 0.5f);
+        Until(() => far == null, 1);
         Assert.Equal(DirtLevel.Perfect, TavernManager.instance.DirtLevel);
         Assert.Empty(StandIn.Errors);
     }
@@ -75,5 +80,19 @@ public class NuisanceTests
         Until(() => pest.customerState == CustomerState.Leaving, 0.2f);
         Assert.Equal(0, pest.ReputationGain);
         Assert.Equal(0, TavernReputation.instance.ReputationExp);
+    }
+
+    [Fact]
+    public void ANuisanceWhoseWalkCannotStartPestersFromWhereItStands()
+    {
+        Play.Start(tutorials: false);
+        Play.Input("key o");
+        Customer[] guests = Guests(2);
+        var nodes = GameTileMaps.instance.pathNodes;             // only the tiles by the victim are free: no walk can start
+        foreach (Vector3 node in nodes.Keys.ToArray()) nodes[node] = Vector3.Distance(node, guests[1].transform.position) < 0.75f;
+        Until(() => guests[0].customerState == CustomerState.BeingANuisance, 11);
+        float gain = guests[1].ReputationGain;
+        Until(() => guests[1].ReputationGain == gain - 20, 12);  // pestered twice, five seconds apart
+        Assert.Equal(CustomerState.BeingANuisance, guests[0].customerState);
     }
 }

@@ -159,4 +159,17 @@ public class RoomTests
         Assert.Equal(CustomerState.Leaving, guest.customerState);
         Assert.Empty(StandIn.Errors);
     }
+
+    [Fact]
+    public void ARoomNumberPlateShowsEachDigitOfAThreeDigitNumber()
+    {
+        Play.Start(tutorials: false);
+        NumberFont plate = Host.Scene.RoomDoor.GetComponentInChildren<NumberFont>();
+        plate.numberSR = plate.numberSR.Append(new GameObject("Hundreds").AddComponent<SpriteRenderer>()).ToArray();
+        plate.Number = 105;
+        Assert.Equal(new[] { 5, 0, 1 }, plate.numberSR.Select(r => System.Array.IndexOf(plate.numberFonts, r.sprite)));
+        Assert.All(plate.numberSR, r => Assert.True(r.gameObject.activeSelf));   // the inner zero shows
+        plate.Number = 7;
+        Assert.Equal(new[] { true, false, false }, plate.numberSR.Select(r => r.gameObject.activeSelf));
+    }
 }

@@ -51,7 +51,7 @@ public class SettingsTests
         Play.Input("key escape");
         Keybinds bind = Host.Scene.BuildModeKeybind;
         Click(bind.transform.Find("Button"));
-        Assert.Equal("...", bind.keyText.text);
+        Assert.Equal("Press any key", bind.keyText.text);   // the prompt stays while it waits
         Play.Input("key n", "key escape");
         Assert.Equal("N", bind.keyText.text);
         Assert.False(Host.Scene.PauseMenu.Open);

@@ -65,9 +65,12 @@ public class TutorialTests
         Assert.Equal((true, "Turn the tutorial off?"), (dialogue.Open, dialogue.boxText.text));
         SaveTests.Click(dialogue.noButton.transform);
         Assert.True(Tutorial.TutorialEnabled);
+        bool? told = null;
+        Tutorial.OnTutorialEnabledChanged += on => told = on;
         SaveTests.Click(off);
         SaveTests.Click(dialogue.yesButton.transform);
         Assert.False(Tutorial.TutorialEnabled);
+        Assert.False(told);
 
         Play.Input("key escape");
         Hold("d", 5);
@@ -88,5 +91,23 @@ public class TutorialTests
         SaveTests.Click(Host.Scene.Tables[0].transform, "rclick");
         Assert.Null(BuildMode.instance.Held);
         Assert.Equal("Close the tavern before moving large items.", Text);
+    }
+
+    [Fact]
+    public void AfterTheRoadSignsHintTheNextHintStaysInTheClosedPanel()
+    {
+        Play.Start();
+        Play.Input("key space");
+        GameObject box = Tutorial.transform.Find("Box").gameObject;
+        SaveTests.Click(box.transform.Find("Close"));           // the panel is closed
+        Assert.False(box.activeSelf);
+        Object.FindObjectOfType<PopUpTrigger>().ShowPopUp();    // as walking past the sign does
+        Play.Input("key space");
+        Assert.False(box.activeSelf);
+
+        Hold("d", 5);                                           // the movement hint
+        Assert.Contains("W/S/A/D", Text);
+        Play.Input("key space");
+        Assert.True(box.activeSelf);
     }
 }

@@ -63,5 +63,8 @@ namespace UnityEngine
                 Debug.LogError($"Trying to Invoke method: {GetType().Name}.{methodName} couldn't be called.");
             else StandIn.invokes.Add(new StandIn.Invocation { owner = this, method = methodName, time = Time.time + time, frame = Time.frameCount });
         }
+
+        // Drops every pending Invoke of this behaviour.
+        public void CancelInvoke() => StandIn.invokes.RemoveAll(i => i.owner == this);
     }
 }
