@@ -15,7 +15,7 @@ public class Mop : Tool, IActionable
     /// </summary>
     public bool Action()
     {
-        // A click during a swing keeps the stored callback for the hit frame.
+        // One swing at a time: a click during a swing keeps the stored callback for the hit frame.
         if (isActioning) return false;
         GameObject go = null;
 
@@ -31,8 +31,8 @@ public class Mop : Tool, IActionable
             action = floorDirt.Clean;
         }
 
-        // One swing at a time; the target has to be within 0.8 units of the player.
-        if (!isActioning && go != null)
+        // The target has to be within 0.8 units of the player.
+        if (go != null)
         {
             if (IsValidDistance(go.transform.position))
             {

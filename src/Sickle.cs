@@ -14,13 +14,13 @@ public class Sickle : Tool, IActionable
     /// </summary>
     public bool Action()
     {
-        // A click during a swing keeps the cached target for the hit frame.
+        // One swing at a time: a click during a swing keeps the cached target for the hit frame.
         if (isActioning) return false;
         tilePosition = WorldGrid.GetTileCentrePosition(CommonReferences.instance.mouseWorldPosition);
         harvestable = GetHarvestObjectAtPosition(tilePosition)?.GetComponent<Harvestable>();
        
-        // One swing at a time; IsValidDistance comes from Tool, since Sickle does not override it.
-        if (!isActioning && IsValidDistance(tilePosition) && harvestable != null)
+        // IsValidDistance comes from Tool, since Sickle does not override it.
+        if (IsValidDistance(tilePosition) && harvestable != null)
         {
             PlayerController.instance.characterAnimation.ToolRight();
 

@@ -10,12 +10,11 @@ public class Spade : Tool,IActionable
 
     public bool Action()
     {
-        // A click during a swing keeps the cached tile for the hit frame.
+        // isActioning blocks a second swing until SpadeEnd clears it, so the animator handlers are
+        // never subscribed twice and a click during a swing keeps the cached tile for the hit frame.
         if (isActioning) return false;
         tilePosition = WorldGrid.GetTileCentrePosition(CommonReferences.instance.mouseWorldPosition);
-        // isActioning blocks a second swing until SpadeEnd clears it, so the animator handlers are
-        // never subscribed twice.
-        if (!isActioning && IsValidDistance(tilePosition) && WorldGrid.IsFarmableTile(CommonReferences.instance.mouseWorldPosition))
+        if (IsValidDistance(tilePosition) && WorldGrid.IsFarmableTile(CommonReferences.instance.mouseWorldPosition))
         {
             // The target is captured now, before the animation plays. The hit then tills bare
             // ground or removes the soil that was there at click time.

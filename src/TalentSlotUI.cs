@@ -108,11 +108,6 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
         {
             UpdateLearntTalent();
             SkillPointSystem.instance.SkillPoints -= talent.cost;
-            SpriteRenderer[] componentsInChildren = joinersParent.GetComponentsInChildren<SpriteRenderer>();
-            foreach (SpriteRenderer spriteRenderer in componentsInChildren)
-            {
-                spriteRenderer.color = TalentUI.instance.joinerAvailableColor;
-            }
         }
     }
 
@@ -126,11 +121,6 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
         {
             UpdateUnlearntTalent();
             SkillPointSystem.instance.SkillPoints += talent.cost;
-            SpriteRenderer[] componentsInChildren = joinersParent.GetComponentsInChildren<SpriteRenderer>();
-            foreach (SpriteRenderer spriteRenderer in componentsInChildren)
-            {
-                spriteRenderer.color = TalentUI.instance.JoinerUnavailableColor;
-            }
         }
     }
 
