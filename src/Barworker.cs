@@ -79,10 +79,10 @@ public class Barworker : MonoBehaviour, ISelectable, IHoverable
             StopCoroutine(mainBehaviour);
 
         // Either outcome ends in DestroyBarworker, which raises OnLeft through OnDestroy.
-        NPCWalkTo walkToRoot = new NPCWalkTo(npc, NPCRoadManager.instance.GetRandomSpawner().transform.position);
-        walkToRoot.OnSuccessfulStart += () => { StartCoroutine(RootToSpawn(walkToRoot)); };
-        walkToRoot.OnFailStart += DestroyBarworker;
-        walkToRoot.StartAction();
+        NPCWalkTo walkToSpawner = new NPCWalkTo(npc, NPCRoadManager.instance.GetRandomSpawner().transform.position);
+        walkToSpawner.OnSuccessfulStart += () => { StartCoroutine(RootToSpawn(walkToSpawner)); };
+        walkToSpawner.OnFailStart += DestroyBarworker;
+        walkToSpawner.StartAction();
     }
 
 

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CatStateSpawning : CatStateBase
 {
-    NPCWalkTo nPCWalkTo;
+    NPCWalkTo walkTo;
     bool catPet;
     bool tele;
     float walkTime;
@@ -17,17 +17,17 @@ public class CatStateSpawning : CatStateBase
         catPet = false;
         walkTime = 0;
         catNpc.OnPet += CatPet;
-        nPCWalkTo = new NPCWalkTo(catNpc, CommonReferences.instance.catSpawn.transform.position);
-        nPCWalkTo.speed = 1.5f;
+        walkTo = new NPCWalkTo(catNpc, CommonReferences.instance.catSpawn.transform.position);
+        walkTo.speed = 1.5f;
         // If no path can start, the cat is placed at the spawn directly.
-        nPCWalkTo.OnFailStart += TeleToSpawn;
-        nPCWalkTo.StartAction();
+        walkTo.OnFailStart += TeleToSpawn;
+        walkTo.StartAction();
     }
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
     {
         base.OnStateUpdate(animator, animatorStateInfo, layerIndex);
-        if (nPCWalkTo.PerformAction())
+        if (walkTo.PerformAction())
         {
             // walkTime is reset on entry, so the ten second wait starts from this arrival.
             if (walkTime == 0) 

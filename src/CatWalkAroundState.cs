@@ -7,7 +7,7 @@ using System.Linq;
 /// </summary>
 public class CatWalkAroundState : CatStateBase
 {
-    NPCWalkTo nPCWalkTo;
+    NPCWalkTo walkTo;
     bool walkingDone;
     float nextWalk;
 
@@ -20,15 +20,15 @@ public class CatWalkAroundState : CatStateBase
         walkingDone = false;
         // Random.Range(0, Count) throws-free only if the list has at least one tile; an empty list
         // makes ElementAt throw.
-        nPCWalkTo = new NPCWalkTo(catNpc, tavernLocationsList.ElementAt(Random.Range(0, tavernLocationsList.Count)).Key);
-        nPCWalkTo.speed = 1.5f;
+        walkTo = new NPCWalkTo(catNpc, tavernLocationsList.ElementAt(Random.Range(0, tavernLocationsList.Count)).Key);
+        walkTo.speed = 1.5f;
         // A failed start retriggers Walk so a new destination is chosen.
-        nPCWalkTo.OnFailStart += WalkAgain;
-        nPCWalkTo.StartAction();
+        walkTo.OnFailStart += WalkAgain;
+        walkTo.StartAction();
     }
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
     {
-        if (!walkingDone && nPCWalkTo.PerformAction())
+        if (!walkingDone && walkTo.PerformAction())
         {
             nextWalk = Time.time + Random.Range(5f, 35f);
             walkingDone = true;
@@ -39,8 +39,8 @@ public class CatWalkAroundState : CatStateBase
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
     {
-        if (nPCWalkTo != null)
-            nPCWalkTo.OnFailStart -= WalkAgain;
+        if (walkTo != null)
+            walkTo.OnFailStart -= WalkAgain;
     }
 
     void WalkAgain()

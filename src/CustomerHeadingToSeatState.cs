@@ -2,16 +2,16 @@ using UnityEngine;
 
 public class CustomerHeadingToSeatState : CustomerStateBase
 {
-	private NPCSitDown nPCSitDown;
+	private NPCSitDown sitDown;
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
 	{
 		base.OnStateEnter(animator, animatorStateInfo, layerIndex);
 
-		nPCSitDown = new NPCSitDown(npc);
+		sitDown = new NPCSitDown(npc);
 		// Holding an item on arrival means the order was already filled, so the customer eats;
 		// otherwise it goes to queue for the bar.
-		nPCSitDown.OnActionComplete += () =>
+		sitDown.OnActionComplete += () =>
 		{
 			if (customer.currentItem != null && customer.currentItem.GetItem() != null)
 			{
@@ -25,13 +25,13 @@ public class CustomerHeadingToSeatState : CustomerStateBase
 			}
 		};
         
-		nPCSitDown.StartAction();
+		sitDown.StartAction();
 		customer.customerState = CustomerState.HeadingToSeat;
 	}
 
 	public override void OnStateUpdate(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
 	{
-		nPCSitDown.PerformAction();
+		sitDown.PerformAction();
 	}
 
 }

@@ -3,7 +3,7 @@ using UnityEngine;
 public class CustomerLeavingState : CustomerStateBase
 {
 
-	private NPCDespawn nPCDespawn;
+	private NPCDespawn despawn;
 
 	public override void OnStateEnter(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
 	{
@@ -16,10 +16,10 @@ public class CustomerLeavingState : CustomerStateBase
 
 		NPCSpawner toSpawnAt = spawners[Random.Range(0, spawners.Length)];
         
-		nPCDespawn = new NPCDespawn(npc, toSpawnAt);
+		despawn = new NPCDespawn(npc, toSpawnAt);
 		// Dirt is added and the customer removed from the tavern only once the walk out has
 		// actually started.
-		nPCDespawn.OnSuccessfulStart += () =>
+		despawn.OnSuccessfulStart += () =>
 		{
 			if (npc.seat != null && npc.seat.table != null)
 			{
@@ -63,18 +63,18 @@ public class CustomerLeavingState : CustomerStateBase
 		customer.CustomerLeave();
 
 		// Registered after StartAction would be too late, so it must stay before it.
-		nPCDespawn.OnFailStart += () =>
+		despawn.OnFailStart += () =>
 		{
 			npc.seat?.GetUp();
 			Destroy(customer.gameObject);
 		};
 
-		nPCDespawn.StartAction();
+		despawn.StartAction();
 		customer.customerState = CustomerState.Leaving;
 	}
 
 	public override void OnStateUpdate(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
 	{
-		nPCDespawn.PerformAction();
+		despawn.PerformAction();
 	}
 }

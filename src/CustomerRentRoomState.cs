@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class CustomerRentRoomState : CustomerStateBase
 {
-    NPCWalkTo nPcWalkTo;
+    NPCWalkTo walkTo;
 
     public override void OnStateEnter(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
     {
@@ -16,22 +16,22 @@ public class CustomerRentRoomState : CustomerStateBase
 
         customer.rentedRoom.Vacant = false;
 
-        nPcWalkTo = new NPCWalkTo(npc, customer.rentedRoom.customerEnterLocation.position);
+        walkTo = new NPCWalkTo(npc, customer.rentedRoom.customerEnterLocation.position);
         // The door opens and is blocked only once a path has been found.
-        nPcWalkTo.OnSuccessfulStart += () =>
+        walkTo.OnSuccessfulStart += () =>
         {
             customer.rentedRoom.door.Open = true;
             customer.customerSpeech.ImmediatelySay(Utils.RandomArray(CustomerText.acceptRoom));
             customer.rentedRoom.door.BlockDoor();
         };
-        nPcWalkTo.OnActionComplete += () =>
+        walkTo.OnActionComplete += () =>
         {
             // On arrival the customer lives on only as saved character data in the room, and the
             // scene object is destroyed.
             customer.rentedRoom.SetCustomerInRoom(new SaveData().SaveCharacter(customer.GetComponent<CharacterCreator>()));
             GameObject.Destroy(customer.gameObject);
         };
-        nPcWalkTo.OnFailStart += () =>
+        walkTo.OnFailStart += () =>
         {
             // If no path exists, the room is freed again and the customer leaves through the Leave
             // trigger.
@@ -39,14 +39,14 @@ public class CustomerRentRoomState : CustomerStateBase
             customer.stateMachine.SetTrigger("Leave");
             SpriteUI.instance.ShowErrorText(LocalisationSystem.instance.GetString("Path is blocked"));
         };
-        nPcWalkTo.StartAction();
+        walkTo.StartAction();
 
         customer.customerState = CustomerState.RentRoom;
     }
 
     public override void OnStateUpdate(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)
     {
-        nPcWalkTo.PerformAction();
+        walkTo.PerformAction();
     }
 
     public override void OnStateExit(Animator animator, AnimatorStateInfo animatorStateInfo, int layerIndex)

@@ -7,7 +7,7 @@ using System.Linq;
 /// </summary>
 public class HeadToBed : CatStateBase
 {
-    NPCWalkTo nPCWalkTo;
+    NPCWalkTo walkTo;
     float wakeUpTime;
     Placeable bed;
     Vector3 target;
@@ -17,7 +17,7 @@ public class HeadToBed : CatStateBase
         base.OnStateEnter(animator, animatorStateInfo, layerIndex);
         bed = null;
         catNpc.catBed = null;
-        nPCWalkTo = null;
+        walkTo = null;
         target = Vector3.zero;
         var foundTarget = false;
         var foundBeds = FindBeds();
@@ -53,9 +53,9 @@ public class HeadToBed : CatStateBase
         {
             if (foundTarget)
             {
-                nPCWalkTo = new NPCWalkTo(catNpc, target);
-                nPCWalkTo.OnFailStart += WalkAround;
-                nPCWalkTo.StartAction();
+                walkTo = new NPCWalkTo(catNpc, target);
+                walkTo.OnFailStart += WalkAround;
+                walkTo.StartAction();
             }
             else
             {
@@ -80,7 +80,7 @@ public class HeadToBed : CatStateBase
                 catNpc.transform.position = CommonReferences.instance.catSpawn.transform.position;
             animator.SetTrigger("Sleep");
         }
-        else if (nPCWalkTo != null && nPCWalkTo.PerformAction())
+        else if (walkTo != null && walkTo.PerformAction())
         {
             // On arrival next to a bed the cat is snapped onto its sit location before sleeping.
             if (bed)

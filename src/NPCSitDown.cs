@@ -13,10 +13,10 @@ public class NPCSitDown : NPCAction
     {
         // Walks to the seat's entry point; the NPC counts as sitting only once that walk
         // completes.
-        FindPathToFreeNeighbour(npc.seat.entryPosition);
+        WalkToEntry(npc.seat.entryPosition);
     }
 
-    void FindPathToFreeNeighbour(Vector3 entry)
+    void WalkToEntry(Vector3 entry)
     {
         // Walks only to the given entry point.
         walkTo = new NPCWalkTo(npc, entry);

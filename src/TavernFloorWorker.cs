@@ -14,7 +14,7 @@ public class TavernFloorWorker : MonoBehaviour, ISelectable, IHoverable
     Table tableServing;
 
     private CharacterAnimation characterAnimation;
-    private NPC nPC;
+    private NPC npc;
 
     /// <summary>
     /// Starts as Waiting so the assignment in Start differs and the walk to the post is triggered.
@@ -33,7 +33,7 @@ public class TavernFloorWorker : MonoBehaviour, ISelectable, IHoverable
 
     void Awake()
     {
-        nPC = GetComponent<NPC>();
+        npc = GetComponent<NPC>();
         characterAnimation = GetComponent<CharacterAnimation>();
     }
 
@@ -116,10 +116,10 @@ public class TavernFloorWorker : MonoBehaviour, ISelectable, IHoverable
         //Set Current States,Animations etc
         if (state == TavernFloorWorkerState.HeadingToTable)
         {
-            var toTriggers = WorldGrid.GetAllUnoccupiedNeighbours(tableServing.GetComponent<Placeable>());
+            var freeNeighbours = WorldGrid.GetAllUnoccupiedNeighbours(tableServing.GetComponent<Placeable>());
             // With no free neighbouring cell the table is moved to the blocked list so it is not
             // picked again every frame.
-            if (toTriggers == null || !toTriggers.Any())
+            if (freeNeighbours == null || !freeNeighbours.Any())
             {
                 TavernManager.instance.blockedTables.Add(tableServing);
                 TavernManager.instance.tableNeedsClean.Remove(tableServing);
@@ -127,14 +127,14 @@ public class TavernFloorWorker : MonoBehaviour, ISelectable, IHoverable
                 return;
             }
 
-            var toTrigger = Utils.FindClosest(toTriggers.ToArray(), transform.position);
-            currentAction = new NPCWalkTo(nPC, toTrigger);
+            var closestNeighbour = Utils.FindClosest(freeNeighbours.ToArray(), transform.position);
+            currentAction = new NPCWalkTo(npc, closestNeighbour);
             currentAction.OnActionComplete += () => { CurrentState = TavernFloorWorkerState.CleaningTable; };
             currentAction.StartAction();
         }
         else if (state == TavernFloorWorkerState.HeadingToRoot)
         {
-            currentAction = new NPCWalkTo(nPC, workerRoot.transform.position);
+            currentAction = new NPCWalkTo(npc, workerRoot.transform.position);
             currentAction.OnActionComplete += () => { CurrentState = TavernFloorWorkerState.Waiting; };
             currentAction.StartAction();
         }
@@ -149,7 +149,7 @@ public class TavernFloorWorker : MonoBehaviour, ISelectable, IHoverable
         }
         else if (state == TavernFloorWorkerState.Leaving)
         {
-            currentAction = new NPCWalkTo(nPC, NPCRoadManager.instance.GetRandomSpawner().transform.position);
+            currentAction = new NPCWalkTo(npc, NPCRoadManager.instance.GetRandomSpawner().transform.position);
             // Destroy on both failure and completion so the worker is always removed, which also
             // fires OnLeft.
             currentAction.OnFailStart += DestroyFloorWorker;
