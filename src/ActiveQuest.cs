@@ -116,19 +116,19 @@ public class ActiveQuest
             xpReward = quest.reward.exp,
             itemRewards = new ItemInstanceAmount[]
             {
-                SetReward(quest.reward, 0),
-                SetReward(quest.reward, 1),
-                SetReward(quest.reward, 2)
+                GetRewardAmount(quest.reward, 0),
+                GetRewardAmount(quest.reward, 1),
+                GetRewardAmount(quest.reward, 2)
             }
 
         };
     }
 
-    ItemInstanceAmount SetReward(Reward reward, int i)
+    ItemInstanceAmount GetRewardAmount(Reward reward, int index)
     {
-        if (reward.itemsReward != null && reward.itemsReward.Length >= i + 1 && reward.itemsReward[i].item != null)
+        if (reward.itemsReward != null && reward.itemsReward.Length >= index + 1 && reward.itemsReward[index].item != null)
         {
-            return new ItemInstanceAmount(reward.itemsReward[i].item.CreateItemInstance(), reward.itemsReward[i].amount);
+            return new ItemInstanceAmount(reward.itemsReward[index].item.CreateItemInstance(), reward.itemsReward[index].amount);
         }
         else
         {

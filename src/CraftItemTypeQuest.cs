@@ -9,12 +9,12 @@ public class CraftItemTypeQuest : RequiredItemQuest
     public override void ActivateQuest()
     {
         if (id != 0)
-            CommonReferences.instance.OnAnyItemCrafted += CheckCraftedItem;
+            CommonReferences.instance.OnAnyItemCrafted += CheckItem;
     }
     public override void DeactivateQuest()
     {
         if (id != 0)
-            CommonReferences.instance.OnAnyItemCrafted -= CheckCraftedItem;
+            CommonReferences.instance.OnAnyItemCrafted -= CheckItem;
         ClearOnProgressQuest();
     }
 }

@@ -213,7 +213,7 @@ public class Crafter : MonoBehaviour, ISelectable, IInteractable, IHoverable
         {
             foreach (var output in currentOutputs)
             {
-                CreateIngredientDroppedItemInstance(output);
+                CreateOutputDroppedItem(output);
                 CommonReferences.instance.OnAnyItemCrafted.Invoke(output.itemInstance);
             }
 
@@ -292,18 +292,18 @@ public class Crafter : MonoBehaviour, ISelectable, IInteractable, IHoverable
 
     void StartCraftingTimer()
     {
-        //Creates the paper bag that was missing from the inventory
+        //Gives back the empty bucket of each bucket of water used
         foreach (var ingredient in currentCrafting.ingredients)
         {
             // For each item-86 ingredient, item 31 is dropped with the same amount (minimum 1).
             if (ingredient.item.id == 86)
             {
-                var item = new ItemAmount
+                var emptyBucket = new ItemAmount
                 {
                     item = ItemDatabaseAccessor.instance.GetItem(31),
                     amount = Math.Max(1, ingredient.amount)
                 };
-                CreateIngredientDroppedItem(item);
+                CreateIngredientDroppedItem(emptyBucket);
             }
         }
         
@@ -342,7 +342,7 @@ public class Crafter : MonoBehaviour, ISelectable, IInteractable, IHoverable
         DroppedItem.SpawnDroppedItem(transform.position + 0.3f * playerDir, ingredient.item, Math.Max(1, ingredient.amount), playerDir * 0.5f);
     }
 
-    void CreateIngredientDroppedItemInstance(ItemInstanceAmount output)
+    void CreateOutputDroppedItem(ItemInstanceAmount output)
     {
         var playerDir = (PlayerController.instance.transform.position - transform.position).normalized;
 
@@ -350,12 +350,12 @@ public class Crafter : MonoBehaviour, ISelectable, IInteractable, IHoverable
         DroppedItem.SpawnDroppedItem(transform.position + 0.3f * playerDir, output.itemInstance, Math.Max(1,Mathf.RoundToInt(output.amount*TalentAdditions.instance.craftingYield.mod)), playerDir * 0.5f);
     }
 
-    void CreateIngredientDroppedItemInstance(ItemInstance output)
+    void CreateIngredientDroppedItemInstance(ItemInstance ingredient)
     {
         var playerDir = (PlayerController.instance.transform.position - transform.position).normalized;
 
         // Added ingredient instances are refunded one at a time.
-        DroppedItem.SpawnDroppedItem(transform.position + 0.3f * playerDir, output, 1, playerDir * 0.5f);
+        DroppedItem.SpawnDroppedItem(transform.position + 0.3f * playerDir, ingredient, 1, playerDir * 0.5f);
     }
 
 }

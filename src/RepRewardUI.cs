@@ -36,7 +36,7 @@ public class RepRewardUI : MonoBehaviour
         ItemTooltip.instance.Visible = false;
     }
 
-    private void UpdateQuestSlots()
+    private void UpdateRewardSlots()
     {
         for (int i = 0; i < rewardSlots.Length; i++)
         {
@@ -58,7 +58,7 @@ public class RepRewardUI : MonoBehaviour
             // slots the index runs 0 to 6.
             scrollIndex = value.LimitToRange(0, Math.Max(0, RepUnlocksManager.MaxMilstone - rewardSlots.Length));
 
-            UpdateQuestSlots();
+            UpdateRewardSlots();
         }
     }
 }

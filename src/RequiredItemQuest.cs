@@ -67,7 +67,7 @@ public class RequiredItemQuest : Quest
         return true;
     }
 
-    protected void CheckCraftedItem(ItemInstance itemInstance)
+    protected void CheckItem(ItemInstance itemInstance)
     {
         if (DoesItemMeetRequirements(itemInstance))
         {

@@ -5,11 +5,11 @@ public class ServeCustomerQuest : RequiredItemQuest
 {
     public override void ActivateQuest()
     {
-        CommonReferences.instance.OnAnyCustomerServeItem += CheckCraftedItem;
+        CommonReferences.instance.OnAnyCustomerServeItem += CheckItem;
     }
     public override void DeactivateQuest()
     {
-        CommonReferences.instance.OnAnyCustomerServeItem -= CheckCraftedItem;
+        CommonReferences.instance.OnAnyCustomerServeItem -= CheckItem;
         ClearOnProgressQuest();
     }
 }
