@@ -29,9 +29,6 @@ public class CustomerSpawningState : CustomerStateBase
 			&& !TavernManager.instance.LastOrders
 			&& !NPCRoadManager.instance.customersWaitingSeat.Any()))
 		{
-			GameObject npcObj = npc.gameObject;
-			Customer customerComp = npcObj.GetComponent<Customer>();
-
 			SeatFinder seatFinder = new SeatFinder();
 			seatFinder.FindSeat(npc, SeatFound);
 

@@ -16,8 +16,8 @@ public class DayLight : MonoBehaviour
     void Update()
     {
         // Fraction of the day elapsed, from 0 at the day's start towards 1. With a 24-hour day,
-        // noon samples the gradient at 0.5. The float casts avoid integer division.
-        dayColor = gradient.Evaluate((float)WorldTime.instance.currentDayTimeSeconds / ((float)GameDate.HOUR_IN_DAY * GameDate.MIN_IN_HOUR * GameDate.SEC_IN_MIN));
+        // noon samples the gradient at 0.5.
+        dayColor = gradient.Evaluate(WorldTime.instance.currentDayTimeSeconds / (GameDate.HOUR_IN_DAY * GameDate.MIN_IN_HOUR * GameDate.SEC_IN_MIN));
         globalLight.color = dayColor;
     }
 }

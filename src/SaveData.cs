@@ -1105,7 +1105,7 @@ public class SaveData
             catch (Exception e) { Debug.Log(e.Message); }
         }
 
-        // specificSave is never null at this point in the shown code; this check only guards the
+        // specificSave is never null at this point; this check only guards the
         // assignments below.
         if (specificSave == null)
         {
@@ -1287,7 +1287,7 @@ public class SaveData
                                     metaDataModifiers = ModifierUI.instance.CreateModifiers(ingredient1, ingredient2, ingredient3);
                                 }
 
-                                crafter.LoadCrafting(currentCrafting, metaData != null ? metaData.ToArray() : null, metaDataModifiers, crafterSave.customOutputName, crafterSave.startedMin);
+                                crafter.LoadCrafting(currentCrafting, metaData, metaDataModifiers, crafterSave.customOutputName, crafterSave.startedMin);
                             }
                         }
                         catch (Exception e) { Debug.Log(e.Message); }

@@ -189,15 +189,13 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
     {
         ItemTooltip.instance.Visible = true;
         TooltipInfo info = default(TooltipInfo);
-        info.toolTipTitle = base.gameObject.name;
+        info.toolTipTitle = gameObject.name;
         string text = "";
-        Recipe[] recipes = talent.recipes;
-        foreach (Recipe recipe in recipes)
+        foreach (Recipe recipe in talent.recipes)
         {
             text = text + recipe.GetName() + "\n";
         }
-        Crop[] crops = talent.crops;
-        foreach (Crop crop in crops)
+        foreach (Crop crop in talent.crops)
         {
             text = text + crop.GetName() + "\n";
         }
@@ -219,15 +217,13 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
     {
         learnt = true;
         TalentUI.instance.talentsLearntID.Add(talent.id);
-        Recipe[] recipes = talent.recipes;
-        foreach (Recipe item in recipes)
+        foreach (Recipe recipe in talent.recipes)
         {
-            TalentAdditions.instance.knownRecipes.Add(item);
+            TalentAdditions.instance.knownRecipes.Add(recipe);
         }
-        Crop[] crops = talent.crops;
-        foreach (Crop item2 in crops)
+        foreach (Crop crop in talent.crops)
         {
-            FarmingManager.instance.knownCrops.Add(item2);
+            FarmingManager.instance.knownCrops.Add(crop);
         }
         foreach (SpriteRenderer joiner in joinersParent.GetComponentsInChildren<SpriteRenderer>()) joiner.sortingOrder++;
         UpdateLearntVisual();
@@ -239,10 +235,9 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
         physicalText.gameObject.SetActive(false);
         mentalText.gameObject.SetActive(false);
         natureText.gameObject.SetActive(false);
-        SpriteRenderer[] componentsInChildren = joinersParent.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+        foreach (SpriteRenderer joiner in joinersParent.GetComponentsInChildren<SpriteRenderer>())
         {
-            spriteRenderer.color = TalentUI.instance.joinerAvailableColor;
+            joiner.color = TalentUI.instance.joinerAvailableColor;
         }
     }
 
@@ -250,15 +245,13 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
     {
         learnt = false;
         TalentUI.instance.talentsLearntID.Remove(talent.id);
-        Recipe[] recipes = talent.recipes;
-        foreach (Recipe item in recipes)
+        foreach (Recipe recipe in talent.recipes)
         {
-            TalentAdditions.instance.knownRecipes.Remove(item);
+            TalentAdditions.instance.knownRecipes.Remove(recipe);
         }
-        Crop[] crops = talent.crops;
-        foreach (Crop item2 in crops)
+        foreach (Crop crop in talent.crops)
         {
-            FarmingManager.instance.knownCrops.Remove(item2);
+            FarmingManager.instance.knownCrops.Remove(crop);
         }
         foreach (SpriteRenderer joiner in joinersParent.GetComponentsInChildren<SpriteRenderer>()) joiner.sortingOrder--;
         UpdateUnlearntVisual();
@@ -272,29 +265,27 @@ public class TalentSlotUI : MonoBehaviour, IInteractable, IHoverable
         physicalText.gameObject.SetActive(true);
         mentalText.gameObject.SetActive(true);
         natureText.gameObject.SetActive(true);
-        SpriteRenderer[] componentsInChildren = joinersParent.GetComponentsInChildren<SpriteRenderer>();
-        foreach (SpriteRenderer spriteRenderer in componentsInChildren)
+        foreach (SpriteRenderer joiner in joinersParent.GetComponentsInChildren<SpriteRenderer>())
         {
-            spriteRenderer.color = TalentUI.instance.JoinerUnavailableColor;
+            joiner.color = TalentUI.instance.JoinerUnavailableColor;
         }
     }
 
     /// <summary>
-    /// The flag is true when there is no parent or any parent is learnt, as MouseUp accepts.
+    /// parentsAllow is true when there is no parent or any parent is learnt, as MouseUp accepts.
     /// </summary>
     private bool IsUnavailable()
     {
-        bool flag = parents.Length == 0;
-        TalentSlotUI[] array = parents;
-        foreach (TalentSlotUI talentSlotUI in array)
+        bool parentsAllow = parents.Length == 0;
+        foreach (TalentSlotUI parent in parents)
         {
-            if (talentSlotUI.learnt)
+            if (parent.learnt)
             {
-                flag = true;
+                parentsAllow = true;
                 break;
             }
         }
-        return !flag || talent.cost > SkillPointSystem.instance.SkillPoints;
+        return !parentsAllow || talent.cost > SkillPointSystem.instance.SkillPoints;
     }
 
     /// <summary>

@@ -9,11 +9,11 @@ public class TavernAmbienceController : MonoBehaviour
     [SerializeField]
     private AudioSource crowdedSource;
 
-    private float currentSmallCrowdVolumeVolume;
+    private float currentSmallCrowdVolume;
 
     private Coroutine smallCrowdFadingCoroutine;
 
-    private float currentCrowdVolumeVolume;
+    private float currentCrowdVolume;
 
     private Coroutine crowdFadingCoroutine;
 
@@ -44,19 +44,19 @@ public class TavernAmbienceController : MonoBehaviour
         // The small crowd reaches 0.8 at 20 customers. The crowded layer stays at 0 until 15,
         // because Lerp clamps a negative t, and it reaches 0.8 at 35. With 25 customers, small is
         // 0.8 and crowded is 0.4.
-        currentSmallCrowdVolumeVolume = Mathf.Lerp(0f, 0.8f, Mathf.Min((float)count / 20f, 1f));
-        currentCrowdVolumeVolume = Mathf.Lerp(0f, 0.8f, Mathf.Min((float)(count - 15) / 20f, 1f));
+        currentSmallCrowdVolume = Mathf.Lerp(0f, 0.8f, Mathf.Min(count / 20f, 1f));
+        currentCrowdVolume = Mathf.Lerp(0f, 0.8f, Mathf.Min((count - 15) / 20f, 1f));
         // The previous fade is stopped first, so two coroutines never write to one source.
         if (crowdFadingCoroutine != null)
         {
             StopCoroutine(crowdFadingCoroutine);
         }
-        crowdFadingCoroutine = StartCoroutine(Sound.instance.FadeVolume(crowdedSource, crowdedSource.volume, currentCrowdVolumeVolume, 5f, null));
+        crowdFadingCoroutine = StartCoroutine(Sound.instance.FadeVolume(crowdedSource, crowdedSource.volume, currentCrowdVolume, 5f, null));
         if (smallCrowdFadingCoroutine != null)
         {
             StopCoroutine(smallCrowdFadingCoroutine);
         }
-        smallCrowdFadingCoroutine = StartCoroutine(Sound.instance.FadeVolume(smallCrowdSource, smallCrowdSource.volume, currentSmallCrowdVolumeVolume, 5f, null));
+        smallCrowdFadingCoroutine = StartCoroutine(Sound.instance.FadeVolume(smallCrowdSource, smallCrowdSource.volume, currentSmallCrowdVolume, 5f, null));
         // Play is called only when stopped, so a running clip isn't restarted on every customer
         // change.
         if (!crowdedSource.isPlaying)
