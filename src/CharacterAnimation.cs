@@ -265,9 +265,9 @@ public class CharacterAnimation : CharacterAnimBase
         interacting = interact;
         if (InteractObject.instance.currentInteract is MonoBehaviour)
         {
-            Transform intscale = ((MonoBehaviour)InteractObject.instance.currentInteract).gameObject.transform;
+            Transform interactTransform = ((MonoBehaviour)InteractObject.instance.currentInteract).gameObject.transform;
             // Only the x offset counts: a target to the left faces Left, anything else faces Down.
-            if (intscale.position.x - transform.position.x < 0)
+            if (interactTransform.position.x - transform.position.x < 0)
             {
                 Direction = Direction.Left;
             } else

@@ -9,12 +9,12 @@ public class CropDatabase : ScriptableObject
     /// <summary>
     /// Gives the crop the next free id; the array is rebuilt, so Crops must not be null.
     /// </summary>
-    public int AddCrop(Crop Crop)
+    public int AddCrop(Crop crop)
     {
-        Crop.id = nextID++;
-        List<Crop> Cropsx = new List<Crop>(Crops);
-        Cropsx.Add(Crop);
-        Crops = Cropsx.ToArray();
-        return Crop.id;
+        crop.id = nextID++;
+        List<Crop> cropList = new List<Crop>(Crops);
+        cropList.Add(crop);
+        Crops = cropList.ToArray();
+        return crop.id;
     }
 }

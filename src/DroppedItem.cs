@@ -21,16 +21,16 @@ public class DroppedItem : MonoBehaviour
     public static DroppedItem SpawnDroppedItem(Vector3 pos, Item item, int amount, Vector3 forceVector)
     {
         // Amounts of zero or less still spawn one item.
-        DroppedItem go = CreateDroppedItem(pos, Math.Max(1, amount), forceVector);
-        go.itemInstance = item.CreateItemInstance();
-        return go;
+        DroppedItem droppedItem = CreateDroppedItem(pos, Math.Max(1, amount), forceVector);
+        droppedItem.itemInstance = item.CreateItemInstance();
+        return droppedItem;
     }
 
     public static DroppedItem SpawnDroppedItem(Vector3 pos, ItemInstance item, int amount, Vector3 forceVector)
     {
-        DroppedItem go = CreateDroppedItem(pos, Math.Max(1, amount), forceVector);
-        go.itemInstance = item;
-        return go;
+        DroppedItem droppedItem = CreateDroppedItem(pos, Math.Max(1, amount), forceVector);
+        droppedItem.itemInstance = item;
+        return droppedItem;
     }
 
     private static DroppedItem CreateDroppedItem(Vector3 pos, int amount, Vector3 forceVector)

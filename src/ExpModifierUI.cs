@@ -35,8 +35,8 @@ public class ExpModifierUI : UISoloWindow
 
         // A slot lists its modifiers by name; they are swapped for the live TalentAdditions
         // modifiers, so an upgrade changes the values the game reads.
-        TalentAdditions t = TalentAdditions.instance;
-        Modifier[] live = { t.craftingSpeedModifier, t.craftingYield, t.farmingMultiplier, t.haggleChance, t.priceBuyModifier };
+        TalentAdditions additions = TalentAdditions.instance;
+        Modifier[] live = { additions.craftingSpeedModifier, additions.craftingYield, additions.farmingMultiplier, additions.haggleChance, additions.priceBuyModifier };
         foreach (ExpModSlotUI slot in allExpModSlotUIs)
         {
             slot.currentMods = slot.currentMods.Select(m => live.FirstOrDefault(l => l.name == m.name) ?? m).ToList();

@@ -82,9 +82,9 @@ public class FoodInstance : ItemInstance, IModifiable
         {
             str += "\n" + LocalisationSystem.instance.GetString(modifier.Key.ToString()) + " (";
 
-            foreach (var value in modifier.Value)
+            foreach (var ingredient in modifier.Value)
             {
-                str += value.GetName() + ", ";
+                str += ingredient.GetName() + ", ";
             }
 
             // Drops the trailing ", "; a modifier with an empty list would cut " (" instead and

@@ -7,13 +7,13 @@ public class Footsteps : MonoBehaviour
     [SerializeField]
     private float footstepsCD = 0.5f;
 
-    private float footstepLast;
+    private float nextFootstepTime;
 
     // Update is called once per frame
     void Update()
     {
-        // footstepLast is the earliest time of the next step, not the time of the last one.
-        if (PlayerController.instance.moving && Time.time > footstepLast)
+        // nextFootstepTime is the earliest time of the next step.
+        if (PlayerController.instance.moving && Time.time > nextFootstepTime)
         {
             AudioClip[] clips = null;
             switch (WorldGrid.GetTileMaterial(PlayerController.instance.gameObject.transform.position))
@@ -33,7 +33,7 @@ public class Footsteps : MonoBehaviour
             if(clips != null)
             {
                 Sound.instance.PlayOneShotRandomPitch(Utils.RandomArray(clips), false, audioSource);
-                footstepLast = Time.time + footstepsCD;
+                nextFootstepTime = Time.time + footstepsCD;
             }
         }
     }

@@ -10,7 +10,7 @@ public class FuelInstance : ItemInstance
         item = fuel; 
     }
 
-    public FuelInstance(FuelInstance FuelInstance) : base(FuelInstance)
+    public FuelInstance(FuelInstance fuelInstance) : base(fuelInstance)
     {
     }
 

@@ -56,10 +56,10 @@ public class FuelUI: MonoBehaviour
 		{
 			setupDone = true;
 
-			foreach (FuelElementUI t in fuelSlotUIs)
+			foreach (FuelElementUI fuelElementUI in fuelSlotUIs)
 			{
-				t.OnSlotLeftClick += AddFuel;
-				t.OnSlotRightClick += AddFuelMultiple;
+				fuelElementUI.OnSlotLeftClick += AddFuel;
+				fuelElementUI.OnSlotRightClick += AddFuelMultiple;
 			}
 		}
 	}

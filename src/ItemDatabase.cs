@@ -12,9 +12,9 @@ public class ItemDatabase : ScriptableObject
     public int AddItem(Item item)
     {
         item.id = nextID++;
-        List<Item> itemsx = new List<Item>(items);
-        itemsx.Add(item);
-        items = itemsx.ToArray();
+        List<Item> itemList = new List<Item>(items);
+        itemList.Add(item);
+        items = itemList.ToArray();
         return item.id;
     }
 }

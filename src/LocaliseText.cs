@@ -48,14 +48,14 @@ public class LocaliseText : MonoBehaviour
             return;
         }
 
-        TextMesh meshPro = GetComponent<TextMesh>();
+        TextMesh plainTextMesh = GetComponent<TextMesh>();
 
-        if (meshPro != null)
+        if (plainTextMesh != null)
         {
-            meshPro.font = LocalisationSystem.CurrentLanguage.textMeshFont;
+            plainTextMesh.font = LocalisationSystem.CurrentLanguage.textMeshFont;
 
             if (!onlyFont)
-                meshPro.text = textString;
+                plainTextMesh.text = textString;
 
             return;
         }

@@ -17,24 +17,24 @@ public class Mop : Tool, IActionable
     {
         // One swing at a time: a click during a swing keeps the stored callback for the hit frame.
         if (isActioning) return false;
-        GameObject go = null;
+        GameObject target = null;
 
         Customer customer = Utils.GetMonoAtMouse<Customer>() as Customer;
         if (customer != null && customer.customerState == CustomerState.BeingANuisance)
         {
-            go = customer.gameObject;
+            target = customer.gameObject;
             action = customer.KickOut;
         }
         else if (Utils.GetMonoAtMouse<FloorDirt>() as FloorDirt is FloorDirt floorDirt && floorDirt != null)
         {
-            go = floorDirt.gameObject;
+            target = floorDirt.gameObject;
             action = floorDirt.Clean;
         }
 
         // The target has to be within 0.8 units of the player.
-        if (go != null)
+        if (target != null)
         {
-            if (IsValidDistance(go.transform.position))
+            if (IsValidDistance(target.transform.position))
             {
                 PlayerController.instance.characterAnimation.ToolRight();
                 isActioning = true;

@@ -9,7 +9,7 @@ public class NPCShowOff : MonoBehaviour
     /// Turn order of the preview through the four directions, one step per second.
     /// </summary>
     int[] nextDirection = new int[4] { 1, 2, 0, 3 };
-    int i;
+    int directionIndex;
     public static event System.Action OnCharacterChanged = () => { };
     bool changeCharacter;
 
@@ -30,9 +30,9 @@ public class NPCShowOff : MonoBehaviour
 
         if (Time.time > nextRotateTime)
         {
-            // Wraps i to 0..3 so it always indexes nextDirection.
-            i = ++i % 4;
-            characterAnim.Direction = (Direction)nextDirection[i];
+            // Wraps directionIndex to 0..3 so it always indexes nextDirection.
+            directionIndex = ++directionIndex % 4;
+            characterAnim.Direction = (Direction)nextDirection[directionIndex];
             nextRotateTime = Time.time + 1f;
         }
     }

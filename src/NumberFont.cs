@@ -38,25 +38,25 @@ public class NumberFont : MonoBehaviour
     [ContextMenu("UpdateNumber")]
     void UpdateNumber()
     {
-        int tempNum = number;
-        bool numSet = false;
+        int remaining = number;
+        bool nonzeroSeen = false;
 
         for (int i = 0; i < numberSR.Length; i++)
         {
-            int numberTrim = Utils.RemoveModRemainder(ref tempNum, 10);
+            int digit = Utils.RemoveModRemainder(ref remaining, 10);
 
-            tempNum /= 10;
+            remaining /= 10;
 
-            if (numberTrim != 0 && !numSet) numSet = true;
+            if (digit != 0 && !nonzeroSeen) nonzeroSeen = true;
 
             // Hides a zero above the highest nonzero digit, or every renderer when number is 0,
             // unless leadingZeros is set.
-            if ((numSet && !leadingZeros && numberTrim == 0 && tempNum == 0) || (number == 0 && !leadingZeros))
+            if ((nonzeroSeen && !leadingZeros && digit == 0 && remaining == 0) || (number == 0 && !leadingZeros))
                 numberSR[i].gameObject.SetActive(false);
             else
             {
                 numberSR[i].gameObject.SetActive(true);
-                numberSR[i].sprite = numberFonts[numberTrim];
+                numberSR[i].sprite = numberFonts[digit];
             }
         }
     }

@@ -4,11 +4,11 @@ using UnityEngine.InputSystem;
 
 public class OpenHyperlinks : MonoBehaviour
 {
-    TextMeshPro pTextMeshPro;
+    TextMeshPro textMeshPro;
 
     void Awake()
     {
-        pTextMeshPro = GetComponent<TextMeshPro>();
+        textMeshPro = GetComponent<TextMeshPro>();
     }
 
     void Update()
@@ -19,12 +19,12 @@ public class OpenHyperlinks : MonoBehaviour
 
     public void OnPointerClick()
     {
-        int linkIndex = TMP_TextUtilities.FindIntersectingLink(pTextMeshPro, Mouse.current.position.ReadValue(), CommonReferences.instance.mainCamera);
+        int linkIndex = TMP_TextUtilities.FindIntersectingLink(textMeshPro, Mouse.current.position.ReadValue(), CommonReferences.instance.mainCamera);
 
         // -1 means no link under the cursor; the link ID is passed to OpenURL as the address.
         if (linkIndex != -1)
         {
-            TMP_LinkInfo linkInfo = pTextMeshPro.textInfo.linkInfo[linkIndex];
+            TMP_LinkInfo linkInfo = textMeshPro.textInfo.linkInfo[linkIndex];
             Application.OpenURL(linkInfo.GetLinkID());
         }
     }

@@ -27,18 +27,18 @@ public class OutlinedText : MonoBehaviour
         SetText(text);
     }
 
-    private void SetText(string rText)
+    private void SetText(string newText)
     {
         // With no LocalisationSystem instance, the TextMesh pair receives the text.
         if (LocalisationSystem.instance != null && LocalisationSystem.instance.useTMProOutline)
         {
-            tmProText.text = rText;
+            tmProText.text = newText;
         }
         else
         {
-            outlineText.text = rText;
-            backgroundText.text = rText;
+            outlineText.text = newText;
+            backgroundText.text = newText;
         }
-        text = rText;
+        text = newText;
     }
 }

@@ -12,9 +12,9 @@ public class QuestDatabase : ScriptableObject
     public int AddQuest(Quest quest)
     {
         quest.id = nextID++;
-        List<Quest> r = new List<Quest>(this.quests);
-        r.Add(quest);
-        this.quests = r.ToArray();
+        List<Quest> questList = new List<Quest>(this.quests);
+        questList.Add(quest);
+        this.quests = questList.ToArray();
         return quest.id;
     }
 }

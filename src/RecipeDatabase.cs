@@ -12,9 +12,9 @@ public class RecipeDatabase : ScriptableObject
     public int AddRecipe(Recipe recipe)
     {
         recipe.id = nextID++;
-        List<Recipe> r = new List<Recipe>(this.recipes);
-        r.Add(recipe);
-        this.recipes = r.ToArray();
+        List<Recipe> recipeList = new List<Recipe>(this.recipes);
+        recipeList.Add(recipe);
+        this.recipes = recipeList.ToArray();
         return recipe.id;
     }
 }

@@ -255,12 +255,12 @@ public class RentedRoom : MonoBehaviour
             numDirt = Random.Range(10, 20);
         }
 
-        var numState = spaces.Count();
+        var numSpaces = spaces.Count();
         for (int i = 0; i < numDirt; i++)
         {
             // Assumes at least one free tile; the query is re-evaluated on each ElementAt, and the
             // same tile can be picked twice.
-            var pos = spaces.ElementAt(Random.Range(0,numState)).Key;
+            var pos = spaces.ElementAt(Random.Range(0,numSpaces)).Key;
             Instantiate(CommonReferences.instance.dirtPrefab, pos + new Vector3(0.25f,0.25f), Quaternion.identity).GetComponent<FloorDirt>();
         }
 

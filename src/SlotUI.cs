@@ -170,21 +170,21 @@ public class SlotUI : MonoBehaviour, IInteractable, ISelectable, IHoverable, IDr
                 stackText.text = slot.Stack.ToString();
             }
 
-            KegInstance kegI;
-            if ((kegI = (slot.itemInstance as KegInstance)) != null ) {
+            KegInstance kegInstance;
+            if ((kegInstance = (slot.itemInstance as KegInstance)) != null ) {
                 Keg keg = (slot.itemInstance.GetItem() as Keg);
                 if (progressBar != null) {
                     progressBar.gameObject.SetActive(true);
                     // Fill is beersLeft over maxBeers, e.g. 3 of 12 gives 0.25.
-                    progressBar.Progress = (float)kegI.beersLeft / (float)keg.maxBeers;
+                    progressBar.Progress = (float)kegInstance.beersLeft / (float)keg.maxBeers;
                 }
                 if (topRightText != null && keg.id != 84)
                 {
                     topRightText.gameObject.SetActive(true);
                     // Initials take the first two characters of the item name.
-                    char v1 = keg.GetName().ToCharArray().ArrayGetValue(0);
-                    char v2 = keg.GetName().ToCharArray().ArrayGetValue(1);
-                    topRightText.Text = v1.ToString() + v2.ToString();
+                    char firstChar = keg.GetName().ToCharArray().ArrayGetValue(0);
+                    char secondChar = keg.GetName().ToCharArray().ArrayGetValue(1);
+                    topRightText.Text = firstChar.ToString() + secondChar.ToString();
                 }
             }
 
@@ -193,27 +193,27 @@ public class SlotUI : MonoBehaviour, IInteractable, ISelectable, IHoverable, IDr
                 SetMods(modifiable);
             }
 
-            SeedInstance seedI;
-            if ((seedI = (slot.itemInstance as SeedInstance)) != null) {
+            SeedInstance seedInstance;
+            if ((seedInstance = (slot.itemInstance as SeedInstance)) != null) {
                 Seed seed = (slot.itemInstance.GetItem() as Seed);
                 mod3.gameObject.SetActive(true);
                 // Seeds use the third badge for the first harvested item's icon.
                 mod3.sprite = seed.crop.harvestedItems[0].item.icon;
             }
 
-            BeerInstance beerI;
-            if ((beerI = (slot.itemInstance as BeerInstance)) != null)
+            BeerInstance beerInstance;
+            if ((beerInstance = (slot.itemInstance as BeerInstance)) != null)
             {
-                string kegInitials = beerI?.kegSource?.GetItem()?.GetName();
+                string kegInitials = beerInstance?.kegSource?.GetItem()?.GetName();
                 if (!string.IsNullOrEmpty(kegInitials) && topRightText != null)
                 {
                     topRightText.gameObject.SetActive(true);
-                    char v1 = kegInitials.ToCharArray().ArrayGetValue(0);
-                    char v2 = kegInitials.ToCharArray().ArrayGetValue(1);
-                    topRightText.Text = v1.ToString() + v2.ToString();
+                    char firstChar = kegInitials.ToCharArray().ArrayGetValue(0);
+                    char secondChar = kegInitials.ToCharArray().ArrayGetValue(1);
+                    topRightText.Text = firstChar.ToString() + secondChar.ToString();
                 }
                 // Beer shows its source keg's ingredients, when it has one.
-                if (beerI.kegSource != null) SetMods(beerI.kegSource);
+                if (beerInstance.kegSource != null) SetMods(beerInstance.kegSource);
             }
         }
         

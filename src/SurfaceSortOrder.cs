@@ -19,10 +19,10 @@ public class SurfaceSortOrder : MonoBehaviour
         List<Transform> addList = new List<Transform>();
         // Children present at load count as already on the surface, and placeables are linked back
         // to it.
-        foreach (Transform childSurface in transform)
+        foreach (Transform child in transform)
         {
-            addList.Add(childSurface);
-            Placeable placeable = childSurface.GetComponent<Placeable>();
+            addList.Add(child);
+            Placeable placeable = child.GetComponent<Placeable>();
 
             placeable?.SetUpSurface(this);
 		}
@@ -124,32 +124,32 @@ public class SurfaceSortOrder : MonoBehaviour
         OnItemRemoved();
     }
 
-    private void SetOrderSurface(Transform toAdd, bool add)
+    private void SetOrderSurface(Transform toSort, bool add)
     {
         //NOTE: This is where the objects behind the counter sit in the hierarchy - They go behind the counter
 
-        CharacterAnimation charAnimComp = toAdd.GetComponent<CharacterAnimation>();
+        CharacterAnimation charAnimComp = toSort.GetComponent<CharacterAnimation>();
         if (charAnimComp != null)
         {
 
             // Characters sort through the SortingGroup on their sprites child, not on the root.
-            charAnimComp.sprites.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = add ? YToSortOrder(toAdd.position.y) : 0;
+            charAnimComp.sprites.GetComponent<UnityEngine.Rendering.SortingGroup>().sortingOrder = add ? YToSortOrder(toSort.position.y) : 0;
         }
         else
         {
             // Otherwise it tries a SortingGroup on the object, then a lone SpriteRenderer; objects
             // with neither are skipped.
-            UnityEngine.Rendering.SortingGroup sortingGroup = toAdd.GetComponent<UnityEngine.Rendering.SortingGroup>();
+            UnityEngine.Rendering.SortingGroup sortingGroup = toSort.GetComponent<UnityEngine.Rendering.SortingGroup>();
             if (sortingGroup != null)
             {
-                sortingGroup.sortingOrder = add ? YToSortOrder(toAdd.position.y) : 0;
+                sortingGroup.sortingOrder = add ? YToSortOrder(toSort.position.y) : 0;
             }
 			else
 			{
-				SpriteRenderer spriteRend = toAdd.GetComponent<SpriteRenderer>();
+				SpriteRenderer spriteRend = toSort.GetComponent<SpriteRenderer>();
 				if (spriteRend != null)
                 {
-					spriteRend.sortingOrder = add ? YToSortOrder(toAdd.position.y) : 0;
+					spriteRend.sortingOrder = add ? YToSortOrder(toSort.position.y) : 0;
 				}
 			}
 		}

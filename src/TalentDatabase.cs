@@ -11,9 +11,9 @@ public class TalentDatabase : ScriptableObject
     public int AddTalent(Talent talent)
     {
         talent.id = nextID++;
-        List<Talent> r = new List<Talent>(this.talents);
-        r.Add(talent);
-        this.talents = r.ToArray();
+        List<Talent> talentList = new List<Talent>(this.talents);
+        talentList.Add(talent);
+        this.talents = talentList.ToArray();
         return talent.id;
     }
 }

@@ -56,7 +56,7 @@ public class TavernReputation : MonoBehaviour
     {
         ReputationExp = Mathf.Max(0, ReputationExp + rep);
 
-        int milestone = Milestone;
+        int previousMilestone = Milestone;
         while (ReputationExp >= ExpToNextMilestone())
         {
             ReputationExp -= ExpToNextMilestone();
@@ -64,17 +64,17 @@ public class TavernReputation : MonoBehaviour
         }
 
         UpdateDisplay();
-        if (Milestone != milestone)
+        if (Milestone != previousMilestone)
             OnTavernRepMilestoneChanged(Milestone);
     }
 
     public void LoadTavernRep(int tavernRep, int tavernProgress)
     {
-        int milestone = Milestone;
+        int previousMilestone = Milestone;
         Milestone = tavernRep;
         ReputationExp = tavernProgress;
         UpdateDisplay();
-        if (Milestone != milestone)
+        if (Milestone != previousMilestone)
             OnTavernRepMilestoneChanged(Milestone);
     }
 

@@ -297,14 +297,14 @@ public class TutorialManager : MonoBehaviour
             if(sidePopUps.Any()){
                 // Showing a neighbour hint resets minimisePopUpsClosed, so the earlier value is
                 // kept and restored afterwards.
-                bool mpc = minimisePopUpsClosed;
+                bool popUpsClosedBefore = minimisePopUpsClosed;
 
                 // After removing an entry the previous hint is shown, or the new first one when
                 // the first was removed.
                 ShowPopUp(index == 0 ? sidePopUps[0] : sidePopUps[index - 1]);
                 MinimisePopUp();
 
-                minimisePopUpsClosed = mpc;
+                minimisePopUpsClosed = popUpsClosedBefore;
             }
         }else{
             tutorialBoxParent.SetActive(false);

@@ -554,16 +554,16 @@ public static class TutorialPopUps
     /// </summary>
     static void placeBenchesShowPopUp(){
         if(!TutorialManager.instance.TutorialEnabled) return;
-        bool table = false;
+        bool tableFound = false;
         foreach(Placeable placeable in CommonReferences.instance.currentPlaceables){
             if(placeable != null){
                 if(placeable.GetComponent<Table>() != null){
-                    table = true;
+                    tableFound = true;
                     break;
                 }
             }
         }
-        if(!table) return;
+        if(!tableFound) return;
 
         // This chains in the candle and rotate pop-ups, each recorded for reload. placeCandle also
         // listens on OnPlaceableDeselected. A delegate invocation list is fixed when the event is
@@ -653,7 +653,7 @@ public static class TutorialPopUps
     /// </summary>
     static void stockBarShowPopUp(){
         if(!TutorialManager.instance.TutorialEnabled) return;
-        bool candle = false;
+        bool candleFound = false;
         foreach(Placeable placeable in CommonReferences.instance.currentPlaceables){
             if(placeable != null){
                 if(placeable.GetComponent<Table>() != null){
@@ -661,17 +661,17 @@ public static class TutorialPopUps
                         if(child != null){
                             Placeable childPlaceable = child.GetComponent<Placeable>();
                             if(childPlaceable != null && childPlaceable.itemSetup != null && childPlaceable.itemSetup.item != null && childPlaceable.itemSetup.item.id == 23){
-                                candle = true;
+                                candleFound = true;
                                 break;
                             }
                         }
                     }
                     
                 }
-                if(candle) break;
+                if(candleFound) break;
             }
         }
-        if(!candle) return;
+        if(!candleFound) return;
 
         CommonReferences.instance.OnPlaceableDeselected -= stockBarShowPopUp;
         AddToPopUpQueue(stockBarPopUp);
@@ -1275,7 +1275,7 @@ public static class TutorialPopUps
         AddToPopUpQueue(placeFromActionbarPopUp);
     }
 
-    public static TutorialPopUp petCatPopUpPopUp = new TutorialPopUp(76,petCatPopUpGenString,petCatPopUpSetUp,null);
+    public static TutorialPopUp petCatPopUp = new TutorialPopUp(76,petCatPopUpGenString,petCatPopUpSetUp,null);
     static string petCatPopUpGenString(){
         return LocalisationSystem.instance.GetString("tutorialPopUp76");
     }
@@ -1285,7 +1285,7 @@ public static class TutorialPopUps
     static void petCatPopUpShowPopUp(){
         if(!TutorialManager.instance.TutorialEnabled) return;
         CommonReferences.instance.OnPetCat -= petCatPopUpShowPopUp;
-        AddToPopUpQueue(petCatPopUpPopUp);
+        AddToPopUpQueue(petCatPopUp);
     }
 
     public static TutorialPopUp customerAskRoomPopUp = new TutorialPopUp(77,rentRoomPopUpGenString,rentRoomPopUpSetUp,null);
@@ -1341,9 +1341,9 @@ public static class TutorialPopUps
     static void uniqueItemsSetUp(){
         Trends.instance.OnUniqueItemsCalculated += uniqueItemsShowPopUp;
     }
-    static void uniqueItemsShowPopUp(int items){
+    static void uniqueItemsShowPopUp(int uniqueItemCount){
         // Needs at least 3 unique items in the calculated count.
-        if(items < 3) return;
+        if(uniqueItemCount < 3) return;
         if(!TutorialManager.instance.TutorialEnabled) return;
         Trends.instance.OnUniqueItemsCalculated -= uniqueItemsShowPopUp;
         AddToPopUpQueue(uniqueItemsPopUp);
@@ -1382,7 +1382,7 @@ public static class TutorialPopUps
     /// pop-ups on the same event are queued in this order when it fires. For example, on
     /// OnTavernOpen the heat level pop-up comes before noSeats, which comes before youHaveAQuest.
     /// </summary>
-    public static List<TutorialPopUp> autoSetUp = new List<TutorialPopUp>{welcomePopUp,basicControlsPopup,placeablePopUp,placeableSelectedPopUp,craftingFuelPopUp,craftingStartedPopUp,crafterOpenedPopUp,modifiersPopUp,heatLevelPopUp,farmEnterPopUp,seedPlantedPopUp,ordersPopUp,completeRandomOrderPopUp,serveCustomerNormalPopUp,serveCustomerBeerPopUp,customerEnterTavernPopUp,openTechTreePopUp,orderingUIPopUp,expModPopUp,calendarPopUp,staffMenuPopUp,bedroomPopUp,floorDirtPopUp,tableDirtyPopUp,specialEventGuestAddedPopUp,importantGuestSpawnPopUp,passOutPopUp,saveLoadPopUp,comfortPopUp,customerRowdyPopUp,customerNuisancePopUp,placeBenchesPopUp,barStockPopUp,noStockPopUp,noSeatsPopUp,lastOrdersPopUp,firstQuestCloseTavernPopUp,goCraftPopUp,repMilestonePopUp,aboutToPassOutPopUp,youHaveAQuestPopUp,requirementNotMetPopUp,makePorridgePopUp,finishedPorridgePopUp,maltingStartedPopUp,maltingDonePopUp,wortDonePopUp,startCraftingPopUp,firstBeerPopUp,outSideTavernPopUp,randomIngredientsPopUp,twoNewQuestsPopUp,addPorridgeToStockPopUp,waitForPorridgePopUp,cantPlaceLargeItemPopUp,day2GoOrderPopUp,endOfDemoPopUp,closeTavernLatePopUp,placeFromActionbarPopUp,petCatPopUpPopUp,customerAskRoomPopUp,enterRentRoomPopUp,rentedRoomAwakePopUp,uniqueItemsPopUp,trendsPopUp,barWithTrendsPopUp};
+    public static List<TutorialPopUp> autoSetUp = new List<TutorialPopUp>{welcomePopUp,basicControlsPopup,placeablePopUp,placeableSelectedPopUp,craftingFuelPopUp,craftingStartedPopUp,crafterOpenedPopUp,modifiersPopUp,heatLevelPopUp,farmEnterPopUp,seedPlantedPopUp,ordersPopUp,completeRandomOrderPopUp,serveCustomerNormalPopUp,serveCustomerBeerPopUp,customerEnterTavernPopUp,openTechTreePopUp,orderingUIPopUp,expModPopUp,calendarPopUp,staffMenuPopUp,bedroomPopUp,floorDirtPopUp,tableDirtyPopUp,specialEventGuestAddedPopUp,importantGuestSpawnPopUp,passOutPopUp,saveLoadPopUp,comfortPopUp,customerRowdyPopUp,customerNuisancePopUp,placeBenchesPopUp,barStockPopUp,noStockPopUp,noSeatsPopUp,lastOrdersPopUp,firstQuestCloseTavernPopUp,goCraftPopUp,repMilestonePopUp,aboutToPassOutPopUp,youHaveAQuestPopUp,requirementNotMetPopUp,makePorridgePopUp,finishedPorridgePopUp,maltingStartedPopUp,maltingDonePopUp,wortDonePopUp,startCraftingPopUp,firstBeerPopUp,outSideTavernPopUp,randomIngredientsPopUp,twoNewQuestsPopUp,addPorridgeToStockPopUp,waitForPorridgePopUp,cantPlaceLargeItemPopUp,day2GoOrderPopUp,endOfDemoPopUp,closeTavernLatePopUp,placeFromActionbarPopUp,petCatPopUp,customerAskRoomPopUp,enterRentRoomPopUp,rentedRoomAwakePopUp,uniqueItemsPopUp,trendsPopUp,barWithTrendsPopUp};
     /// <summary>
     /// Pop-ups here wait until another pop-up's handler calls their SetUp.
     /// </summary>
@@ -1395,16 +1395,16 @@ public static class TutorialPopUps
     public static void SetUpPopUps(){
         // Holds the IDs that were set up in this pass. A second entry with the same ID is logged
         // and skipped, so only the first such pop-up gets subscribed.
-        HashSet<int> set = new HashSet<int>();
+        HashSet<int> setUpIDs = new HashSet<int>();
         foreach(TutorialPopUp popUp in autoSetUp){
-            if (set.Contains(popUp.ID)) { // Contains is O(1) on average
+            if (setUpIDs.Contains(popUp.ID)) { // Contains is O(1) on average
                 Debug.Log("Duplicate tutorial ID found!");
             } else {
                 // An ID is added to the set only when its pop-up is actually set up. An ID that is
                 // already seen is never recorded, so a duplicate of a seen ID is not reported.
                 if(!CommonReferences.instance.seenPopUps.Contains(popUp.ID)){
                     popUp.SetUp();
-                    set.Add(popUp.ID);
+                    setUpIDs.Add(popUp.ID);
                 }
                 
             }

@@ -46,7 +46,7 @@ public class UIWindow : MonoBehaviour
     /// Input System callback wrapper; the same delegate must be added in OnEnable and removed in
     /// OnDisable so the subscription does not leak.
     /// </summary>
-    void ToggleUI(InputAction.CallbackContext a)
+    void ToggleUI(InputAction.CallbackContext context)
     {
         ToggleUI();
     }

@@ -118,10 +118,10 @@ public static class Utils
         List<MonoBehaviour> monos = new List<MonoBehaviour>();
         for (int i = 0; i < orderedInfos.Length; i++)
         {
-            T[] ms = orderedInfos[i].gameObject.GetComponents<T>();
-            foreach (var item in ms)
+            T[] components = orderedInfos[i].gameObject.GetComponents<T>();
+            foreach (var component in components)
             {
-                MonoBehaviour mono = item as MonoBehaviour;
+                MonoBehaviour mono = component as MonoBehaviour;
                 if (mono != null && mono.enabled == true)
                     monos.Add(mono);
             }
@@ -137,9 +137,9 @@ public static class Utils
     public static T GetMonoAtPoint<T>(Vector2 point, int layerMask = Physics2D.DefaultRaycastLayers) where T : MonoBehaviour
     {
         IEnumerable<Collider2D> colliders = Physics2D.OverlapPointAll(point, layerMask);
-        foreach (var item in colliders)
+        foreach (var collider in colliders)
         {
-            T mono = item.GetComponent<T>();
+            T mono = collider.GetComponent<T>();
             if (mono != null)
             {
                 return mono;
@@ -310,18 +310,18 @@ public static class Utils
         List<OrderingInfo> sortOrders = new List<OrderingInfo>();
         Dictionary<SortingGroup, List<OrderingInfo>> sortingGroups = new Dictionary<SortingGroup, List<OrderingInfo>>();
         OrderingInfo orderingInfo;
-        foreach (var item in colliders)
+        foreach (var collider in colliders)
         {
-            SpriteRenderer r = item.gameObject.GetComponent<SpriteRenderer>();
-            if (r == null)
+            SpriteRenderer spriteRenderer = collider.gameObject.GetComponent<SpriteRenderer>();
+            if (spriteRenderer == null)
             {
                 continue;
             }
 
             // Relies on an implicit conversion from SpriteRenderer to OrderingInfo; colliders
             // without a SpriteRenderer on the same object are skipped.
-            orderingInfo = r;
-            SortingGroup group = item.GetComponentInParent<SortingGroup>();
+            orderingInfo = spriteRenderer;
+            SortingGroup group = collider.GetComponentInParent<SortingGroup>();
             if (group)
             {
                 if (sortingGroups.ContainsKey(group))
@@ -342,20 +342,20 @@ public static class Utils
 
         IComparer <OrderingInfo> comparer = new OrderingInfoComparer();
 
-        foreach (SortingGroup g in sortingGroups.Keys)
+        foreach (SortingGroup sortingGroup in sortingGroups.Keys)
         {
-            List<OrderingInfo> list = sortingGroups[g];
+            List<OrderingInfo> list = sortingGroups[sortingGroup];
             // The list is sorted before the group's values overwrite each entry, so the inner
             // order survives as the tie order once all entries share the same keys.
             list.Sort(comparer);
 
             for (int i = 0, length = list.Count; i < length; i++)
             {
-                OrderingInfo oi = list[i];
-                oi.layer = SortingLayer.GetLayerValueFromID(g.sortingLayerID);
-                oi.sortingOrder = g.sortingOrder;
-                oi.y = g.transform.position.y;
-                sortOrders.Add(oi);
+                OrderingInfo info = list[i];
+                info.layer = SortingLayer.GetLayerValueFromID(sortingGroup.sortingLayerID);
+                info.sortingOrder = sortingGroup.sortingOrder;
+                info.y = sortingGroup.transform.position.y;
+                sortOrders.Add(info);
             }
         }
 

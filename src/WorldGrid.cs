@@ -193,8 +193,8 @@ public static class WorldGrid
 				newPos = GetTileCentrePosition(newPos);
 			}
 
-			// A missing key leaves value false, so only nodes that are known and free are added.
-			if (GameTileMaps.instance.pathNodes.TryGetValue(newPos, out bool value) & value)
+			// A missing key leaves free false, so only nodes that are known and free are added.
+			if (GameTileMaps.instance.pathNodes.TryGetValue(newPos, out bool free) & free)
 			{
 				freeNeighbours.Add(newPos);
 			}
@@ -520,11 +520,11 @@ public static class WorldGrid
 		// objects with 2D colliders are found.
 		foreach (Collider2D collider2D in Physics2D.OverlapPointAll(point))
 		{
-			T getComponentPointedAt = collider2D.gameObject.GetComponent<T>();
+			T component = collider2D.gameObject.GetComponent<T>();
 
-			if (getComponentPointedAt != null)
+			if (component != null)
 			{
-				return getComponentPointedAt;
+				return component;
 			}
 		}
 		return null;
